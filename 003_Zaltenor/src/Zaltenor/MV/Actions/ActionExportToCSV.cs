@@ -1,0 +1,15 @@
+using System;
+using Zaltenor.Toys;
+using Zaltenor.Forms;
+using System.Windows.Forms;
+using Zaltenor.SmartFormats.ViewModels;
+
+namespace Zaltenor.MV.Actions
+{
+	class ActionExportToCSV : Zaltenor.Toys.Action
+	{
+		public ActionExportToCSV()
+		{
+		}
+	}
+}
