@@ -66,6 +66,7 @@ namespace L10NTool
 			table.Controls.Add(buttons, 1, 3);
 
 			Controls.Add(table);
+			ActiveControl = _target;
 		}
 
 		private static void _AddRow(TableLayoutPanel table, string caption, TextBox box, int row)

@@ -1,0 +1,11 @@
+using System.Reflection;
+using System.Runtime.InteropServices;
+
+[assembly: AssemblyTitle("Zaltenor")]
+[assembly: AssemblyDescription("E-mail viewer for EML, MSG, MHT files and PST, OST, MBOX containers")]
+[assembly: AssemblyCompany("Zaltenor")]
+[assembly: AssemblyProduct("Zaltenor Mail Viewer")]
+[assembly: AssemblyCopyright("Copyright © Zaltenor")]
+[assembly: ComVisible(false)]
+[assembly: AssemblyVersion("1.0.0.0")]
+[assembly: AssemblyFileVersion("1.0.0.0")]
