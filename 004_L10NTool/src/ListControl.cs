@@ -187,8 +187,9 @@ namespace L10NTool
 				item.SubItems.Add(form.Target);
 			}
 
-			// Runs even when the dialog is cancelled, with tgt holding the stored value or null.
-			_HighlightItem(item, _IsStrTranslated(src, tgt));
+			// Runs even when the dialog is cancelled; a key still missing from the target stays
+			// untranslated.
+			_HighlightItem(item, _IsKeyTranslated(item.Text, src, out tgt));
 
 			_RaiseDataChanged();
 		}
