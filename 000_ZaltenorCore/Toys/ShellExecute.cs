@@ -6,9 +6,9 @@ using System.IO;
 namespace Zaltenor.Toys
 {
 	/// <summary>
-	/// Hands files and links to the desktop shell (Process.Start with shell execute). Mono passes
-	/// only URLs to xdg-open and tries to run a document itself ("Access denied"), so on Unix an
-	/// existing file or folder it refuses goes to xdg-open directly.
+	/// Hands files and links to the desktop shell (Process.Start with shell execute). Mono 6.8
+	/// does not reach xdg-open ("Cannot find the specified file", "Access denied"), so on Unix a
+	/// file, folder or link it refuses goes to xdg-open directly.
 	/// </summary>
 	public static class ShellExecute
 	{
@@ -42,7 +42,7 @@ namespace Zaltenor.Toys
 			{
 				using (Process.Start(info)) { }
 			}
-			catch (Win32Exception) when (Environment.OSVersion.Platform == PlatformID.Unix && (File.Exists(info.FileName) || Directory.Exists(info.FileName)))
+			catch (Win32Exception) when (Environment.OSVersion.Platform == PlatformID.Unix)
 			{
 				using (Process.Start(new ProcessStartInfo("xdg-open", "\"" + info.FileName.Replace("\"", "\\\"") + "\"") { UseShellExecute = false })) { }
 			}
