@@ -8,6 +8,7 @@ namespace Zaltenor.Export.Repositories
 	using Zaltenor.SmartFormats;
 	using Zaltenor.SmartFormats.Converters;
 	using Zaltenor.Toys;
+	using Localizer = Zaltenor.Export.Localizer;
 
 	/// <summary>
 	/// Writes data as PDFs (appended or single).

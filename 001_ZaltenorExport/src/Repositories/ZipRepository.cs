@@ -5,6 +5,7 @@ namespace Zaltenor.Export.Repositories
 	using System.Windows.Forms;
 	using Zaltenor.SmartFormats;
 	using Zaltenor.Toys;
+	using Localizer = Zaltenor.Export.Localizer;
     
 	/// <summary>
 	/// Writes data as ZIP file.
