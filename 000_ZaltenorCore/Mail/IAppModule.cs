@@ -1,10 +1,15 @@
 namespace Zaltenor.Mail
 {
 	/// <summary>
-	/// A module of the application (the viewer's main window is one). The callers only name the
-	/// type; no member is called.
+	/// A module of the application (the viewer's main window is one): set up, run, and torn down
+	/// at the end.
 	/// </summary>
 	public interface IAppModule
 	{
+		void Init();
+
+		void Run();
+
+		void Done();
 	}
 }

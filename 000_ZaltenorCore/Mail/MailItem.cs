@@ -167,6 +167,12 @@ namespace Zaltenor.Mail
 			Message.SaveAsEml(path);
 		}
 
+		/// <summary>Where the message is, file and entry id: one string per message (the viewer keys its windows by it).</summary>
+		public override string ToString()
+		{
+			return Header.SourcePath + "|" + Header.EntryId;
+		}
+
 		public void Dispose()
 		{
 			_message = null;

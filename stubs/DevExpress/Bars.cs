@@ -403,6 +403,19 @@ namespace DevExpress.XtraBars
 
 		internal ToolStrip Strip { get; set; }
 
+		/// <summary>Adds a link to item at position index (out of range: at the end); a bar already
+		/// built shows it at once. (DevExpress names the position by the link before it.)</summary>
+		public void InsertItem(int index, BarItem item)
+		{
+			LinkPersistInfo info = new LinkPersistInfo(item);
+			if (index < 0 || index > LinksPersistInfo.Count) index = LinksPersistInfo.Count;
+			LinksPersistInfo.Insert(index, info);
+			if (Strip == null) return;
+			BarLink next = index + 1 < LinksPersistInfo.Count ? LinksPersistInfo[index + 1].Item.Links.Find(l => l.Info == LinksPersistInfo[index + 1]) : null;
+			int at = next == null ? Strip.Items.Count : Strip.Items.IndexOf((ToolStripItem)next.Separator ?? next.Item);
+			Strip.Items.Insert(at, item.AddLink(info, null, Strip is MenuStrip, Strip is StatusStrip).Item);
+		}
+
 		public class BarOptions
 		{
 			public bool UseWholeRow { get; set; }

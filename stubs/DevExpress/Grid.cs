@@ -119,7 +119,7 @@ namespace DevExpress.XtraGrid.Columns
 	{
 		string _caption;
 		int _width = 75, _minWidth = 20, _visibleIndex = -1;
-		bool _visible;
+		bool _visible, _move;
 		RepositoryItem _columnEdit;
 		UnboundColumnType _unboundType;
 
@@ -148,6 +148,7 @@ namespace DevExpress.XtraGrid.Columns
 			get { return _visible; }
 			set
 			{
+				_move = value && !_visible;
 				_visible = value;
 				if (!value) _visibleIndex = -1;
 				else if (_visibleIndex < 0) _visibleIndex = View != null ? View.Columns.Count(c => c._visible) - 1 : 0;
@@ -159,7 +160,7 @@ namespace DevExpress.XtraGrid.Columns
 		public int VisibleIndex
 		{
 			get { return _visible && GridCell != null ? GridCell.DisplayIndex : _visibleIndex; }
-			set { _visibleIndex = value; _visible = value >= 0; Apply(); }
+			set { _visibleIndex = value; _visible = _move = value >= 0; Apply(); }
 		}
 
 		internal GridView View { get; set; }
@@ -198,7 +199,7 @@ namespace DevExpress.XtraGrid.Columns
 			GridCell.SortMode = OptionsColumn.AllowSort != DefaultBoolean.False && GridCell.DataPropertyName.Length > 0 ? DataGridViewColumnSortMode.Automatic : DataGridViewColumnSortMode.NotSortable;
 			GridCell.ReadOnly = OptionsColumn.ReadOnly || !OptionsColumn.AllowEdit;
 			GridCell.Visible = _visible;
-			if (_visible && _visibleIndex >= 0) GridCell.DisplayIndex = Math.Min(_visibleIndex, grid.Columns.Count - 1);
+			if (_visible && _move) { _move = false; View.MoveColumn(GridCell, _visibleIndex); }
 		}
 
 		public class OptionsColumnSettings
@@ -498,6 +499,19 @@ namespace DevExpress.XtraGrid.Views.Grid
 			GridColumn sorted = sort != null ? Columns.ColumnByFieldName((string)sort.Attribute("FieldName")) : null;
 			if (sorted?.GridCell != null && sorted.GridCell.SortMode != DataGridViewColumnSortMode.NotSortable)
 				Grid.Sort(sorted.GridCell, (bool)sort.Attribute("Descending") ? ListSortDirection.Descending : ListSortDirection.Ascending);
+		}
+
+		/// <summary>Puts a shown column at index among the shown ones (the others move up), the hidden
+		/// ones last. The grid's columns are added again in that order: Mono's DisplayIndex setter
+		/// misplaces a column that passes another.</summary>
+		internal void MoveColumn(DataGridViewColumn cell, int index)
+		{
+			List<DataGridViewColumn> order = Grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible && c != cell).OrderBy(c => c.DisplayIndex).ToList();
+			order.Insert(Math.Min(index, order.Count), cell);
+			order.AddRange(Grid.Columns.Cast<DataGridViewColumn>().Where(c => !order.Contains(c)).OrderBy(c => c.DisplayIndex));
+			if (order.SequenceEqual(Grid.Columns.Cast<DataGridViewColumn>().OrderBy(c => c.DisplayIndex))) return;
+			Grid.Columns.Clear();
+			Grid.Columns.AddRange(order.ToArray());
 		}
 
 		internal bool IsBound(string fieldName) { return fieldName != null && _fields?.Find(fieldName, false) != null; }

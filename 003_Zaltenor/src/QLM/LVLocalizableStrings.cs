@@ -1,7 +1,6 @@
 using QlmLicenseLib;
 using Zaltenor.LP;
 using Zaltenor.Toys;
-using Zaltenor.Toys.Collections;
 
 namespace QLM {
 	//----------------------------------------------------------------------------------------

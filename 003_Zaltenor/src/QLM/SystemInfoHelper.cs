@@ -8,7 +8,7 @@ using System.Reflection;
 
 using Zaltenor.Toys;
 
-namespace QLM
+namespace Zaltenor.Toys
 {
 	[ComVisible(false)]
 	[Obfuscation(Feature = "renaming", Exclude = false, ApplyToMembers = true)]

@@ -4,7 +4,7 @@ using System.Security;
 using System.Security.Cryptography;
 using System.IO;
 
-namespace MessageViewer.Helpers
+namespace Zaltenor.Toys
 {
 	/// <summary>
 	/// Summary description for Hash.

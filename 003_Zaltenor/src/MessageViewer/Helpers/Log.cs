@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MessageViewer.Helpers;
 
-namespace MessageViewer.Helpers
+namespace Zaltenor.Toys
 {
   /// <summary>
   /// Handlers are static and shared by all instances. Each instance only adds its name as a prefix.

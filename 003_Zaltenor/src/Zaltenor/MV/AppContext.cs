@@ -144,7 +144,7 @@ namespace Zaltenor.MV
 
         public static void InitContext()
         {
-            Application.EnableVisualStyles();
+            // Visual styles are enabled by InitBaseGUI, so that a console command needs no display.
             Application.SetCompatibleTextRenderingDefault(false);
 
             SkinManager.EnableFormSkins();
@@ -237,6 +237,12 @@ namespace Zaltenor.MV
                 // With no explicit config, the profiles file comes from the data folder. This
                 // needs Settings, so InitSettings must run first.
                 Zaltenor.Export.ExportManager.ConfigPath = Path.Combine(Folders.DataFolder, Settings.ExportProfilesFileName);
+
+                // A new install has none there yet: it gets a copy of the file shipped beside the
+                // program.
+                string shipped = Path.Combine(Folders.ApplicationFolder, Settings.ExportProfilesFileName);
+                if (!File.Exists(Zaltenor.Export.ExportManager.ConfigPath) && File.Exists(shipped))
+                    File.Copy(shipped, Zaltenor.Export.ExportManager.ConfigPath);
             }
 
             Zaltenor.Export.ExportManager.AttachmentFileTypesPath = Path.Combine(Folders.DataFolder, Settings.AttachmentFileTypesFileName);

@@ -10,6 +10,7 @@ namespace Zaltenor.MV
 		public static string Action_DeleteMail_Ask = "Delete {0} selected mail(s)?";
 		public static string Action_DeleteMail_Description = "Deletes the selected mails";
 		public static string Action_DeleteMail_Name = "Delete mail";
+		public static string Action_DeleteMail_NotSingle = "Mails inside a PST, OST or MBOX file cannot be deleted one by one.";
 		public static string Action_EnumFiles_Description = "Lists the mail files";
 		public static string Action_EnumFiles_Name = "Looking for mail files";
 		public static string Action_EnumMails_LoadErr = "Unable to load the mail.";
@@ -172,6 +173,10 @@ namespace Zaltenor.MV
 		public static string Form_MailList_IconColumn = "Icon";
 		public static string Form_MailList_ReportItems = "Mails";
 		public static string Form_MailList_SelectColumn = "Select";
+		public static string Form_MailProperties_File = "File";
+		public static string Form_MailProperties_Folder = "Folder";
+		public static string Form_MailProperties_Size = "Size (bytes)";
+		public static string Form_MailProperties_TransportHeader = "Internet headers:";
 		public static string Form_MainForm_Exit = "Exit the program?";
 		public static string Form_SearchMail_AdvancedSearchTab = "Advanced";
 		public static string Form_SearchMail_Body = "Body";
@@ -198,5 +203,16 @@ namespace Zaltenor.MV
 		public static string Form_SearchMail_UseRegularExp = "Regular expression";
 		public static string Form_SearchMail_WithSubfolders = "Include subfolders";
 		public static string Form_SearchMail_WrongMask = "The regular expression is not valid.";
+		public static string Form_Settings_Caption = "Settings";
+		public static string Form_Settings_DateFormat = "Date format";
+		public static string Form_Settings_ExploreDelay = "Delay before the selected mail is shown (ms)";
+		public static string Form_Settings_ExportThreads = "Mails exported at once";
+		public static string Form_Settings_ExportTimeout = "Export time limit of one mail (s)";
+		public static string Form_Settings_ForwardEnabled = "Show Forward";
+		public static string Form_Settings_Language = "Language";
+		public static string Form_Settings_PlainText = "Show mails as plain text";
+		public static string Form_Settings_RecursiveReading = "Read folders with their subfolders";
+		public static string Form_Settings_RemoteImages = "Show remote images";
+		public static string Form_Settings_ReplyEnabled = "Show Reply and Reply all";
 	}
 }

@@ -5,6 +5,7 @@ using System.Threading;
 using Zaltenor.MV.Forms;
 using Zaltenor.Mail;
 using Zaltenor.Toys;
+using Action = Zaltenor.Toys.Action;
 
 namespace Zaltenor.MV.Actions
 {

@@ -2,6 +2,7 @@ namespace Zaltenor.MV.Actions
 {
     using Zaltenor.Mail;
     using Zaltenor.Toys;
+    using Localizer = Zaltenor.MV.Localizer;
     /// <summary>
     /// A forward that retags its action type as ForwardAndEdit after the base setup.
     /// </summary>

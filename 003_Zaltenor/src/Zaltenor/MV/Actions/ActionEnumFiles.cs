@@ -5,6 +5,7 @@ namespace Zaltenor.MV.Actions
     using System.Collections.Generic;
     using Zaltenor.Mail;
     using Zaltenor.Toys;
+    using Localizer = Zaltenor.MV.Localizer;
 
     /// <summary>
     /// Lists files under a folder, optionally recursive, whose extension maps to a mail format.

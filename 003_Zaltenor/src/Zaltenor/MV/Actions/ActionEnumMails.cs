@@ -8,6 +8,7 @@ namespace Zaltenor.MV.Actions
 {
     using Zaltenor.MV.Mail;
     using Zaltenor.Toys;
+    using Localizer = Zaltenor.MV.Localizer;
 
     /// <summary>
     /// Fills a mail table from headers, links and files inside one transaction, after first

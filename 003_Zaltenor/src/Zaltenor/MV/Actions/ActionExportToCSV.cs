@@ -2,7 +2,6 @@ using System;
 using Zaltenor.Toys;
 using Zaltenor.Forms;
 using System.Windows.Forms;
-using Zaltenor.SmartFormats.ViewModels;
 
 namespace Zaltenor.MV.Actions
 {

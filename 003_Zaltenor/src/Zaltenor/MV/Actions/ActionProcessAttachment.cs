@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Zaltenor.Mail;
 using Zaltenor.Toys;
+using Action = Zaltenor.Toys.Action;
 
 namespace Zaltenor.MV.Actions
 {
@@ -231,7 +232,7 @@ namespace Zaltenor.MV.Actions
                 try
                 {
                     // No need for process object, execute directly.
-                    Process.Start(path);
+                    ShellExecute.Open(path);
                 }
                 catch (Exception ex)
                 {

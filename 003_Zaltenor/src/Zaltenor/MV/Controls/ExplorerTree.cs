@@ -11,10 +11,7 @@ using DevExpress.XtraBars;
 using Zaltenor.Toys;
 using Zaltenor.Forms.Controls;
 using Zaltenor.MV.Ribbon;
-using Zaltenor.MV.Ribbon.Actions;
 using Zaltenor.MV.Ribbon.Controls;
-using Zaltenor.MV.Ribbon.Detail;
-using Zaltenor.MV.Ribbon.Settings;
 using Zaltenor.Mail;
 using Zaltenor.Forms;
 

@@ -12,7 +12,8 @@ namespace Zaltenor.MV.Controls
 	using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 	using DevExpress.XtraTreeList.Nodes;
 	using DevExpress.XtraEditors.Repository;
-	using Zaltenor.MV.Ribbon.Modules;
+	using AppContext = Zaltenor.MV.AppContext;
+	using Localizer = Zaltenor.MV.Localizer;
 	using System.Collections.Generic;
 	using Zaltenor.Mail;
 	using System.Data;

@@ -8,6 +8,7 @@ namespace Zaltenor.MV.Controls
     using Zaltenor.Mail;
     using Zaltenor.Toys;
     using MV.Ribbon.Controls;
+    using Localizer = Zaltenor.MV.Localizer;
 
     /// <summary>
     /// Mail view.

@@ -6,7 +6,7 @@ using CommandLine.Text;
 
 using Zaltenor.Toys;
 using Zaltenor.Mail;
-using Zaltenor.Mail.Binding;
+using FileAssociation = Zaltenor.Toys.FileAssociation;
 using Zaltenor.MV.Actions;
 using Zaltenor.MV.License;
 using Zaltenor.SmartFormats;

@@ -142,12 +142,14 @@ namespace Zaltenor.MV.Detail
         /// <summary>
         /// Constructor
         /// </summary>
-        /// <param name="container"></param>
-        internal PrintingManager(System.ComponentModel.IContainer container)
+        /// <param name="dateFormat">Format of the dates in the mail headers</param>
+        /// <param name="showLocalTime">Show date fields in local time</param>
+        internal PrintingManager(string dateFormat, bool showLocalTime)
         {
-            // Registers the report with the container, so it is disposed along with it.
-            container.Add(this);
+            this.dateFormat = dateFormat;
+            this.showLocalTime = showLocalTime;
             InitializeComponent();
+            this.DataSource = this.listDataSource;
         }
 
         /// <summary>

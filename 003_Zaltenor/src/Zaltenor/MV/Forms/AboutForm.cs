@@ -9,6 +9,7 @@ namespace Zaltenor.MV.Forms {
   using Zaltenor.Forms;
   using Zaltenor.Toys;
   using Zaltenor.MessageViewer.License;
+  using Localizer = Zaltenor.MV.Localizer;
 using Zaltenor.MV.Properties;
 using DevExpress.XtraRichEdit;
 using DevExpress.XtraEditors;
@@ -73,7 +74,7 @@ using DevExpress.XtraEditors;
       try {
         // Opening the site can throw. The exception goes to Tracer and does not leave the click
         // handler.
-        Process.Start( "https://www.vendor.example/pstviewer/lite/" );
+        ShellExecute.Open( "https://www.vendor.example/pstviewer/lite/" );
       } catch( Exception ex ) {
         Tracer.TraceException( ex, true, ErrorLevel.Standard );
       }
@@ -85,7 +86,7 @@ using DevExpress.XtraEditors;
 
     private void contactSupportButton_Click(object sender, EventArgs e) {
       try {
-        Process.Start( "https://www.vendor.example/support/" );
+        ShellExecute.Open( "https://www.vendor.example/support/" );
       } catch ( Exception ex ) {
         Tracer.TraceException( ex, true, ErrorLevel.Standard );
       }
@@ -105,7 +106,7 @@ using DevExpress.XtraEditors;
 
     private void richTextBox1_LinkClicked(object sender, LinkClickedEventArgs e) {
       try {
-        Process.Start( e.LinkText );
+        ShellExecute.Open( e.LinkText );
       } catch( Exception ex ) {
         Tracer.TraceException( ex, true, ErrorLevel.Standard );
       }
@@ -115,7 +116,7 @@ using DevExpress.XtraEditors;
       try {
         // The URI comes from the RTF resource. A failure to launch it is traced, as with the other
         // links.
-        Process.Start( e.Hyperlink.NavigateUri );
+        ShellExecute.Open( e.Hyperlink.NavigateUri );
       } catch( Exception ex ) {
         Tracer.TraceException( ex, true, ErrorLevel.Standard );
       }

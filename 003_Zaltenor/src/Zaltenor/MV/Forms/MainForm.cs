@@ -32,6 +32,7 @@ using Zaltenor.MV.Interfaces;
 
 using Zaltenor.Toys;
 using Zaltenor.Forms;
+using Context = Zaltenor.Toys.Context;
 using Zaltenor.Mail;
 using Zaltenor.Export;
 using Zaltenor.MV.Jobs;
@@ -1550,7 +1551,7 @@ namespace Zaltenor.MV.Forms
         {
             try
             {
-                Process.Start(@"https://docs.vendor.example/wiki/spaces/PVLT/overview");
+                ShellExecute.Open(@"https://docs.vendor.example/wiki/spaces/PVLT/overview");
             }
             catch (Exception e1)
             {
@@ -1579,7 +1580,7 @@ namespace Zaltenor.MV.Forms
         private void UpdateBuyNowVisibility()
         {
             // This only hides the item. Nothing here shows it again.
-            if (LicManager.License == LicMode.Free)
+            if (LicManager.License == LicType.Permanent)
                 this.barItem_BuyNow.Visibility = BarItemVisibility.Never;
         }
 
@@ -1812,6 +1813,8 @@ namespace Zaltenor.MV.Forms
                     this.StatusActionImage = MV.Properties.Resources.DefaultActionIcon;
 
                     this.SetProgressStatus(progress.Status.Total, progress.Status.Step);
+                    if (this.progressForm == null)
+                        this.BeginProgressForm(Localizer.Action_ExportMails_Progress, this.StopBackgroundJob).Show(this);
                     this.progressForm.Progress(progress.Status);
                 }
             }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using Zaltenor.MV.Core;
+using Context = Zaltenor.Toys.Context;
 using Zaltenor.Toys;
 using Zaltenor.Mail;
 using Zaltenor.Forms;
@@ -283,8 +283,8 @@ namespace Zaltenor.MV.Forms
 
         internal void _Init()
         {
-            // The default look-in location is the root of the system drive, for example "C:\".
-            Directory = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System));
+            // The default look-in location is the root of the system drive, for example "C:\" ("/" on Mono).
+            Directory = Path.GetPathRoot(typeof(object).Assembly.Location);
             _LoadOption();
             _UpdateOptionsVisible();
         }

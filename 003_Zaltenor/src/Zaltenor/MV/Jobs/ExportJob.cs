@@ -81,7 +81,7 @@ namespace Zaltenor.MV.Jobs
 			return result;
 		}
 
-		public Action EventFinished;
+		public System.Action EventFinished;
 
 		#endregion //PUBLIC_METHODS
 

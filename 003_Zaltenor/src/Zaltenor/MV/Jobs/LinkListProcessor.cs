@@ -97,7 +97,7 @@ namespace Zaltenor.MV.Jobs
 				}
 			}
 			else
-				base.ForEachHeader(reader, action, recursive);
+				base.ForEachHeader(reader, action, recursive, folder, headersOnly);
 		}
 	}
 }

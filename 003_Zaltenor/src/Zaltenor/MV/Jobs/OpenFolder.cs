@@ -79,7 +79,7 @@ namespace Zaltenor.MV.Jobs
 				}
 
 				//Если это файл - загрузим структуру из него или полностью - по остоянию recursively, параметр
-				if (!isDirectory && Helper.GetFileTypeByExtension(path_) == MailFileFormat.Mbox || Helper.GetFileTypeByExtension(path_) == MailFileFormat.Missing)
+				if (!isDirectory && Helper.IsMailContainer(path_))
 				{
 					// The file is opened as a container from its root, using the same recursion
 					// flag.

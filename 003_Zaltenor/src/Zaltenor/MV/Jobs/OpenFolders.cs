@@ -87,8 +87,7 @@ namespace Zaltenor.MV.Jobs
                     flag = false;
                 }
 
-                if (!dirType && Helper.GetFileTypeByExtension(path) == MailFileFormat.PST ||
-                    Helper.GetFileTypeByExtension(path) == MailFileFormat.OST)
+                if (!dirType && Helper.IsMailContainer(path))
                 {
                     HandleMailsST(new MailContainerPath(path, "\\", recursively_));
                 }

@@ -35,7 +35,7 @@ namespace Zaltenor.MV.License
 		{
 			// Commercial licenses skip the cap. Other licenses see a warning, and then the
 			// caller's list is trimmed in place.
-			if (LicManager.License != eSoftLicState.Commercial && items.Count > EXPORT_MAX_ALLOWED)
+			if (LicManager.License != LicType.Permanent && items.Count > EXPORT_MAX_ALLOWED)
 			{
 				NotifyBox.ShowWarning(Localizer.Action_ExportMails_Only50);
 				Restrictions.LimitItems(ref items);

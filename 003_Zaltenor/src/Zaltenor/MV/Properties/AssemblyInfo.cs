@@ -7,5 +7,6 @@ using System.Runtime.InteropServices;
 [assembly: AssemblyProduct("Zaltenor Mail Viewer")]
 [assembly: AssemblyCopyright("Copyright © Zaltenor")]
 [assembly: ComVisible(false)]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Zaltenor.Tests")]
 [assembly: AssemblyVersion("1.0.0.0")]
 [assembly: AssemblyFileVersion("1.0.0.0")]

@@ -236,7 +236,7 @@ namespace Zaltenor.MV.Properties {
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Search, IncludeBody, IncludeSubfolders")]
         public string SearchMailIOptions {
             get {
                 return ((string)(this["SearchMailIOptions"]));

@@ -19,6 +19,8 @@ namespace Zaltenor.MV.Ribbon
 		Prof = 6
 	}
 
+	class DataSourceChangedEventArgs : System.EventArgs { }
+
 	/// <summary>
 	/// Raised when a ribbon data source is replaced.
 	/// </summary>

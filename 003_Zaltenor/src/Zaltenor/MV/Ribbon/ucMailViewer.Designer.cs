@@ -14,6 +14,7 @@ using Zaltenor.MV.Actions;
 using Zaltenor.MV.Mail;
 using Zaltenor.Mail;
 using Zaltenor.Toys;
+using Zaltenor.Forms;
 
 using Microsoft.Web.WebView2.WinForms;
 using System.Runtime.CompilerServices;
@@ -76,7 +77,7 @@ namespace Zaltenor.MV.Ribbon
         {
             if (WebView2.InvokeRequired)
             {
-                WebView2.BeginInvoke(new Action(() =>
+                WebView2.BeginInvoke(new System.Action(() =>
                 {
                     WebView2.ZoomFactor = pvalue;
                 }));

@@ -154,7 +154,7 @@ namespace Zaltenor.MessageViewer.License
 			{
 				string url = "http://www.vendor.example/pstviewer/lite/buy/";
 				if (!String.IsNullOrEmpty(url))
-					System.Diagnostics.Process.Start(url);
+					ShellExecute.Open(url);
 			}
 			catch { }
 		}
@@ -171,7 +171,8 @@ namespace Zaltenor.MessageViewer.License
 		{
 			using (Log log = new Log("Deactivate2"))
 			{
-				System.Windows.Forms.Application.DoEvents();
+				if (!Context.ConsoleMode)
+					System.Windows.Forms.Application.DoEvents();
 				// Deactivate shows its own errors, and the log is written whether it succeeded or
 				// not.
 				Deactivate();

@@ -83,7 +83,7 @@ namespace Zaltenor.MessageViewer.License
                         {
                             try
                             {
-                                string dllPath = QLM.SystemInfoHelper.AddinFolder;
+                                string dllPath = SystemInfoHelper.AddinFolder;
                                 log.Info("Trying local path " + dllPath);
                                 if (System.IO.Directory.Exists(dllPath))
                                 {
@@ -145,7 +145,7 @@ namespace Zaltenor.MessageViewer.License
                         {
                             try
                             {
-                                string dllPath = QLM.SystemInfoHelper.AddinFolder;
+                                string dllPath = SystemInfoHelper.AddinFolder;
                                 log.Info("Trying local path " + dllPath);
                                 if (System.IO.Directory.Exists(dllPath))
                                 {

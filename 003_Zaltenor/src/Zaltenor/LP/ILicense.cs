@@ -1,0 +1,9 @@
+namespace Zaltenor.LP
+{
+	/// <summary>
+	/// A licence protection (ICopyProtection extends it).
+	/// </summary>
+	public interface ILicense
+	{
+	}
+}

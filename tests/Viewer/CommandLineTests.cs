@@ -1,0 +1,127 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MimeKit;
+using Xunit;
+using Zaltenor.Mail;
+using Zaltenor.MailDex.Lib.Util;
+using Zaltenor.MV.Detail;
+
+namespace Zaltenor.Tests.Viewer
+{
+	/// <summary>
+	/// The viewer's start and command line. Zaltenor.exe runs as its own process (the command line
+	/// ends with AppContext.Done, which clears the process's temp folder), with a new data folder.
+	/// </summary>
+	public class CommandLineTests : ViewerFolder
+	{
+		private static readonly string Exe = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Zaltenor.exe");
+
+		private string _Text(string name, string subject)
+		{
+			return WriteEml(name, subject, "Body of " + subject, new DateTime(2024, 3, 5, 10, 30, 0));
+		}
+
+		/// <summary>Runs Zaltenor.exe; returns its exit code, with everything it printed in output.</summary>
+		private int _Run(out string output, params string[] args)
+		{
+			var info = new ProcessStartInfo("mono", "\"" + Exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
+			{
+				UseShellExecute = false,
+				RedirectStandardOutput = true,
+				RedirectStandardError = true,
+			};
+			info.EnvironmentVariables["HOME"] = File("home");
+			info.EnvironmentVariables["XDG_CONFIG_HOME"] = File("home/.config");
+			using (Process process = Process.Start(info))
+			{
+				string error = process.StandardError.ReadToEndAsync().Result;
+				output = process.StandardOutput.ReadToEnd() + error;
+				process.WaitForExit();
+				return process.ExitCode;
+			}
+		}
+
+		[Fact]
+		public void Help_PrintsHeaderAndUsage()
+		{
+			string output;
+			Assert.Equal(0, _Run(out output, "-h"));
+			Assert.Contains(", version ", output);
+			Assert.Contains(Zaltenor.MV.Properties.Resources.ConsoleUsage.Replace("\r\n", "\n").Trim(), output.Replace("\r\n", "\n"));
+		}
+
+		[Fact]
+		public void Export_TwoFiles_WritesOneFileEach()
+		{
+			string a = _Text("in/a.eml", "Mail A"), b = _Text("in/b.eml", "Mail B");
+			Directory.CreateDirectory(File("out"));
+			string output;
+			Assert.Equal(0, _Run(out output, "-e", "txt", a, b, "-o", File("out")));
+			string[] files = Directory.GetFiles(File("out"), "*.txt");
+			Assert.Equal(2, files.Length);
+			Assert.Contains(files, f => System.IO.File.ReadAllText(f).Contains("Body of Mail A"));
+			Assert.Contains(files, f => System.IO.File.ReadAllText(f).Contains("Body of Mail B"));
+		}
+
+		[Fact]
+		public void CommandFile_QuotedPathWithSpace_IsOneArgument()
+		{
+			string a = _Text("in dir/a b.eml", "Mail A");
+			Directory.CreateDirectory(File("out"));
+			System.IO.File.WriteAllText(File("cmd.txt"), "-e txt \"" + a + "\" -o \"" + File("out") + "\"");
+			string output;
+			Assert.Equal(0, _Run(out output, "-c", File("cmd.txt")));
+			Assert.Single(Directory.GetFiles(File("out"), "*.txt"));
+		}
+
+		[Fact]
+		public void Print_TwoFilesSorted_RunsToThePrinter()
+		{
+			string a = _Text("a.eml", "Mail A"), b = _Text("b.eml", "Mail B");
+			string output;
+			Assert.Equal(0, _Run(out output, "-p", a, b, "-sb", "subject", "-so", "des"));
+			Assert.Contains("Printing messages...", output);
+			// Without a printer the code's own warning is given.
+			if (PrinterSettings.InstalledPrinters.Count == 0)
+				Assert.Contains(Zaltenor.MV.Localizer.Action_PrintMail_DefaultPrinterIsAbsent, output);
+		}
+
+		[Fact]
+		public void PrintRecords_HtmlAndPlainTextMail_HeaderAndBodyEach()
+		{
+			Zaltenor.MV.AppContext.InitSettings();
+			var mime = new MimeMessage { Subject = "Html mail", Body = new TextPart("html") { Text = "<html><body><p>Rich <b>body</b></p></body></html>" } };
+			mime.From.Add(new MailboxAddress("Ann", "ann@example.com"));
+			string html = File("h.eml");
+			mime.WriteTo(html);
+			string text = _Text("t.eml", "Text mail");
+
+			var manager = new PrintingManager("yyyy-MM-dd HH:mm", true);
+			manager.Begin();
+			foreach (string path in new[] { html, text })
+			{
+				var folder = MailReaderManager.Instance.GetFolder(path, "/");
+				using (IMailItem mail = new MailItem(new MailHeader(MailReaderManager.Instance.ReadMessages(path, folder, false, true).Single(), path)))
+					manager.AddMail(mail);
+			}
+
+			string[] records = ((IList)manager.DataSource).Cast<Zaltenor.MV.Detail.Record>().Select(r => _RtfText(r.Data)).ToArray();
+			Assert.Equal(4, records.Length);
+			Assert.Contains("Html mail", records[0]);
+			Assert.Contains("Rich body", records[1]);
+			Assert.Contains("Text mail", records[2]);
+			Assert.Contains("Body of Text mail", records[3]);
+		}
+
+		private static string _RtfText(string rtf)
+		{
+			using (var box = new RichTextBox { Rtf = rtf })
+				return box.Text;
+		}
+	}
+}
