@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Text;
 
+// The viewer's actions share ActionManager's static state, so test classes run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Zaltenor.Tests
 {
 	/// <summary>A temp folder per test class, removed on dispose.</summary>

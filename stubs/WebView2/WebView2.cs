@@ -116,6 +116,8 @@ namespace Microsoft.Web.WebView2.WinForms
 		private void _ApplyZoom()
 		{
 			_text.Font = new Font(Font.FontFamily, (float)(Font.Size * _zoomFactor), Font.Style);
+			// Mono gives a text box the height of one line when its font changes; layout docks it again.
+			PerformLayout();
 		}
 
 		private void _Display(string text)

@@ -90,7 +90,17 @@ namespace Zaltenor.Tests.Viewer
 					lock (table) table.Add(folderJob.headerList.ToArray());
 				done.Set();
 			};
-			worker.RunWorkerAsync(job);
+			// The worker reports on pool threads, whatever context an earlier test left on this thread.
+			SynchronizationContext old = SynchronizationContext.Current;
+			SynchronizationContext.SetSynchronizationContext(null);
+			try
+			{
+				worker.RunWorkerAsync(job);
+			}
+			finally
+			{
+				SynchronizationContext.SetSynchronizationContext(old);
+			}
 			if (!done.Wait(TimeSpan.FromMinutes(2)))
 				throw new TimeoutException("The job did not finish");
 			return table;
