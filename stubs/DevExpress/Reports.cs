@@ -482,7 +482,8 @@ namespace DevExpress.XtraPrinting.Preview
 			if (PrintingSystem.IsShown(PrintingSystemCommand.Print))
 				bar.Items.Add("Print", null, (s, e) => PrintingSystem.ExecCommand(PrintingSystemCommand.Print, null));
 			bar.Items.Add("+", null, (s, e) => PrintControl.Zoom *= 1.25f);
-			bar.Items.Add("-", null, (s, e) => PrintControl.Zoom /= 1.25f);
+			// A plain "-" would be taken for a separator.
+			bar.Items.Add("\u2212", null, (s, e) => PrintControl.Zoom /= 1.25f);
 			bar.Items.Add("Close", null, (s, e) => Close());
 			Controls.Add(PrintControl);
 			Controls.Add(bar);

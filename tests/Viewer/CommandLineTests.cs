@@ -79,13 +79,26 @@ namespace Zaltenor.Tests.Viewer
 			Assert.Single(Directory.GetFiles(File("out"), "*.txt"));
 		}
 
-		[Fact]
-		public void Print_TwoFilesSorted_RunsToThePrinter()
+		private string _Html(string name, string subject)
 		{
-			string a = _Text("a.eml", "Mail A"), b = _Text("b.eml", "Mail B");
+			var mime = new MimeMessage { Subject = subject, Body = new TextPart("html") { Text = "<html><body><p>Rich <b>body</b></p></body></html>" } };
+			mime.From.Add(new MailboxAddress("Ann", "ann@example.com"));
+			mime.WriteTo(File(name));
+			return File(name);
+		}
+
+		[Fact]
+		public void Print_TwoFilesSortedBySubjectDescending_RecordsInThatOrder()
+		{
+			string html = _Html("a.eml", "Html mail"), text = _Text("b.eml", "Text mail");
 			string output;
-			Assert.Equal(0, _Run(out output, "-p", a, b, "-sb", "subject", "-so", "des"));
+			Assert.Equal(0, _Run(out output, "-p", html, text, "-sb", "subject", "-so", "des", "-l", File("print.log")));
 			Assert.Contains("Printing messages...", output);
+			// The log names the body each mail's records were made from: "Text mail" comes first.
+			string[] bodies = System.IO.File.ReadAllLines(File("print.log")).Where(l => l.Contains("PrintingManager.AddMail(): Prepare ") && l.EndsWith(" body")).ToArray();
+			Assert.Equal(2, bodies.Length);
+			Assert.EndsWith("Prepare text body", bodies[0]);
+			Assert.EndsWith("Prepare html body", bodies[1]);
 			// Without a printer the code's own warning is given.
 			if (PrinterSettings.InstalledPrinters.Count == 0)
 				Assert.Contains(Zaltenor.MV.Localizer.Action_PrintMail_DefaultPrinterIsAbsent, output);
@@ -95,11 +108,7 @@ namespace Zaltenor.Tests.Viewer
 		public void PrintRecords_HtmlAndPlainTextMail_HeaderAndBodyEach()
 		{
 			Zaltenor.MV.AppContext.InitSettings();
-			var mime = new MimeMessage { Subject = "Html mail", Body = new TextPart("html") { Text = "<html><body><p>Rich <b>body</b></p></body></html>" } };
-			mime.From.Add(new MailboxAddress("Ann", "ann@example.com"));
-			string html = File("h.eml");
-			mime.WriteTo(html);
-			string text = _Text("t.eml", "Text mail");
+			string html = _Html("h.eml", "Html mail"), text = _Text("t.eml", "Text mail");
 
 			var manager = new PrintingManager("yyyy-MM-dd HH:mm", true);
 			manager.Begin();

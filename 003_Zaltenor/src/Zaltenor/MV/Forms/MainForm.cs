@@ -681,9 +681,9 @@ namespace Zaltenor.MV.Forms
             this.barItem_ExportMail.Enabled = count > 0;
             this.barItem_AddPdf.Enabled = count > 0;
 
-            this.barItem_MailReply.Enabled = single;
-            this.barItem_MailReplyAll.Enabled = single;
-            this.barItem_MailForward.Enabled = count > 0;
+            this.barItem_MailReply.Enabled = single && AppContext.Settings.ReplyEnabled;
+            this.barItem_MailReplyAll.Enabled = single && AppContext.Settings.ReplyEnabled;
+            this.barItem_MailForward.Enabled = count > 0 && AppContext.Settings.ForwardEnabled;
         }
 
         private bool _LoadBarsLayout()
