@@ -28,6 +28,14 @@ namespace DevExpress.XtraEditors
 
 		public FormIconOptions IconOptions { get; private set; }
 		public AppearanceObject Appearance { get; private set; }
+
+		bool _activated;
+
+		protected override void OnActivated(EventArgs e) { _activated = true; base.OnActivated(e); }
+
+		/// <summary>Mono under a bare X server (no window manager) never activates a form: then Activated comes with Shown.</summary>
+		protected override void OnShown(EventArgs e) { if (!_activated) OnActivated(e); base.OnShown(e); }
+
 		public Image BackgroundImageStore { get { return BackgroundImage; } set { BackgroundImage = value; } }
 		public ImageLayout BackgroundImageLayoutStore { get { return BackgroundImageLayout; } set { BackgroundImageLayout = value; } }
 
@@ -307,6 +315,14 @@ namespace DevExpress.XtraEditors
 				Checked = v != null;
 			}
 			finally { _syncing = false; }
+		}
+
+		/// <summary>Mono toggles the check box on a click without raising ValueChanged: raise it here.</summary>
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			bool was = Checked;
+			base.OnMouseDown(e);
+			if (Checked != was) OnValueChanged(EventArgs.Empty);
 		}
 
 		protected override void OnValueChanged(EventArgs eventargs)

@@ -6,10 +6,12 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MimeKit;
+using Microsoft.Win32;
 using Xunit;
 using Zaltenor.Mail;
 using Zaltenor.MailDex.Lib.Util;
 using Zaltenor.MV.Detail;
+using Zaltenor.Toys.FileAssociation;
 
 namespace Zaltenor.Tests.Viewer
 {
@@ -125,6 +127,57 @@ namespace Zaltenor.Tests.Viewer
 			Assert.Contains("Rich body", records[1]);
 			Assert.Contains("Text mail", records[2]);
 			Assert.Contains("Body of Text mail", records[3]);
+		}
+
+		[Fact]
+		public void RemoveLanguage_ClearsTheLanguageSetting()
+		{
+			Zaltenor.MV.AppContext.InitSettings();
+			Zaltenor.MV.AppContext.Settings.Language = "German";
+			// The run ends with AppContext.Done, which saves the settings.
+			new CommandLineProcessor().Run(new[] { "--removelang" });
+			Assert.Equal("", new Zaltenor.MV.Properties.Settings().Language);
+		}
+
+		[Fact]
+		public void Associate_FourTypes_AreAssociated_UnknownTypeExitsWithMinusOne()
+		{
+			string progId = Zaltenor.MV.Properties.Resources.FileAssoc_ProgId;
+			string[] exts = { Zaltenor.MV.Properties.Resources.FileAssoc_ExtMSG, Zaltenor.MV.Properties.Resources.FileAssoc_ExtEML,
+				Zaltenor.MV.Properties.Resources.FileAssoc_ExtPST, Zaltenor.MV.Properties.Resources.FileAssoc_ExtOST };
+			// The run writes the current user's associations: the keys it touches are put back afterwards.
+			string[] keys = exts.Concat(new[] { progId + @"\shell\open\command" }).Select(k => @"Software\Classes\" + k).ToArray();
+			object[] before = keys.Select(k => { using (RegistryKey key = Registry.CurrentUser.OpenSubKey(k)) return key?.GetValue(""); }).ToArray();
+			try
+			{
+				new CommandLineProcessor().Run(new[] { "-a", "msg", "eml", "pst", "ost" });
+				var am = new AssociationManager();
+				Assert.All(exts, ext => Assert.True(am.IsAssociated(progId, ext), ext));
+			}
+			finally
+			{
+				for (int i = 0; i < keys.Length; i++)
+					if (before[i] == null)
+						Registry.CurrentUser.DeleteSubKeyTree(keys[i], false);
+					else
+						using (RegistryKey key = Registry.CurrentUser.CreateSubKey(keys[i]))
+							key.SetValue("", before[i]);
+				if (before.Last() == null)
+					Registry.CurrentUser.DeleteSubKeyTree(@"Software\Classes\" + progId, false);
+			}
+
+			string output;
+			Assert.Equal(-1, (sbyte)_Run(out output, "-a", "msg", "xyz"));
+			Assert.Contains("Unsupported format ext", output);
+		}
+
+		[Fact]
+		public void GuiFlags_CommaList_IsParsedIntoItsFlags()
+		{
+			var command = new CommandLineProcessor();
+			Assert.True(new CommandLine.CommandLineParser().ParseArguments(new[] { "-g", "MLP,TBR", "a.eml" }, command));
+			Assert.Equal(new[] { "MLP", "TBR" }, command.CommGuiVisible);
+			Assert.Equal(new[] { "a.eml" }, command.CommValueList);
 		}
 
 		private static string _RtfText(string rtf)

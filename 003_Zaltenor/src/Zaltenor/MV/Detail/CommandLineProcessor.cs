@@ -253,8 +253,9 @@ namespace Zaltenor.MV.Detail
 				throw new ErrorException( "Unable to parse command line arguments.", ex );
 			}
 
-			// init logger
-			if( !string.IsNullOrEmpty( CommLogFile ) )
+			// init logger; a command file's run (-c) parses into this same object, so the handlers
+			// are added once
+			if( !string.IsNullOrEmpty( CommLogFile ) && Toys.Tracer.LogFile != CommLogFile )
 			{
 				// Log events are routed to the tracer only when a log file is given, so without -l
 				// nothing subscribes to them.
