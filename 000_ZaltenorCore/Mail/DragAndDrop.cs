@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
@@ -45,9 +46,12 @@ namespace Zaltenor.Mail
 		/// <summary>The dropped files and folders that can be opened: mail files and folders.</summary>
 		public static string[] ParseFiles(DataObject data)
 		{
-			if (!data.ContainsFileDropList())
+			// A drop from another program holds a string[]; Mono's SetFileDropList keeps a StringCollection
+			// there, and its GetFileDropList casts to that, so the data is read as either.
+			var files = data.GetData(DataFormats.FileDrop) as IEnumerable;
+			if (files == null)
 				return new string[0];
-			return data.GetFileDropList().Cast<string>()
+			return files.Cast<string>()
 				.Where(p => Directory.Exists(p) || (Helper.IsMailFile(p) && File.Exists(p)))
 				.ToArray();
 		}

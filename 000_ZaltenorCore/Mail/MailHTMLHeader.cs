@@ -8,8 +8,9 @@ using Zaltenor.Toys;
 namespace Zaltenor.Mail
 {
 	/// <summary>
-	/// What a header made by MailHTMLHeader holds: on screen (Visible) addresses are mailto: links and
-	/// attachments "attachment://N" links (N: index for IMailItem.SaveAttachment); in print, plain text.
+	/// What a header made by MailHTMLHeader holds: on screen (Visible) addresses are mailto: links,
+	/// attachments "attachment://N" links (N: index for IMailItem.SaveAttachment), and a script posts a
+	/// pressed link to the viewer; in print, plain text.
 	/// </summary>
 	public sealed class MailHTMLConfiguration
 	{
@@ -71,7 +72,14 @@ namespace Zaltenor.Mail
 				_Row(sb, Localizer.HtmlHeader_Attachments, string.Join("; ", names));
 			}
 
-			sb.Append("</table></body></html>");
+			sb.Append("</table>");
+			// On screen a pressed link is posted to the viewer (WebViewActionsHandler): its href and the
+			// press position, which open the attachment or show its menu.
+			if (config.Links)
+				sb.Append("<script>document.addEventListener('mousedown', function (e) { var a = e.target.closest('a[href]'); " +
+					"if (a && window.chrome && window.chrome.webview) window.chrome.webview.postMessage({ Key: 'mousedown', " +
+					"Value: { X: Math.round(e.clientX), Y: Math.round(e.clientY), Href: a.getAttribute('href') } }); });</script>");
+			sb.Append("</body></html>");
 			return sb.ToString();
 		}
 

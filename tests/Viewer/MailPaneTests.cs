@@ -1,7 +1,10 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using MimeKit;
 using Xunit;
 using Zaltenor.Mail;
@@ -48,9 +51,14 @@ namespace Zaltenor.Tests.Viewer
 		/// <summary>Runs the action and returns the one file named name it wrote under the temp root.</summary>
 		private static string _RunAndFind(Zaltenor.Toys.Action action, string name)
 		{
+			return _RunAndFind(() => action.Run(), name);
+		}
+
+		private static string _RunAndFind(System.Action run, string name)
+		{
 			Directory.CreateDirectory(TempFolder.Root);
 			var before = Directory.GetFiles(TempFolder.Root, name, SearchOption.AllDirectories);
-			action.Run();
+			run();
 			return Directory.GetFiles(TempFolder.Root, name, SearchOption.AllDirectories).Except(before).Single();
 		}
 
@@ -105,6 +113,29 @@ namespace Zaltenor.Tests.Viewer
 			using (var mail = new MessageMailItem(header))
 			{
 				string path = _RunAndFind(new ActionProcessAttachment(mail, 0, OpenAttachmentType.Open), "report.csv");
+				Assert.Equal("a;b", System.IO.File.ReadAllText(path));
+			}
+		}
+
+		[Fact]
+		public void AttachmentLink_LeftPressInThePane_OpensTheAttachment()
+		{
+			MailHeader header = _WriteMail("Files", b => b.TextBody = "see file");
+			using (var mail = new MessageMailItem(header))
+			using (var form = new Form())
+			{
+				var pane = new Zaltenor.MV.Ribbon.ucMailViewer { Dock = DockStyle.Fill };
+				form.Controls.Add(pane);
+				form.Show();
+				pane.InitWebView();
+				pane.ShowMessage(mail);
+
+				// A left press on the link's text, as the user does it in the renderer stand-in.
+				TextBox text = pane.WebView2.Controls.OfType<TextBox>().Single();
+				Point at = text.GetPositionFromCharIndex(text.Text.IndexOf("report.csv") + 2) + new Size(1, 3);
+				MethodInfo press = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+				string path = _RunAndFind(() => press.Invoke(text, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) }), "report.csv");
+
 				Assert.Equal("a;b", System.IO.File.ReadAllText(path));
 			}
 		}

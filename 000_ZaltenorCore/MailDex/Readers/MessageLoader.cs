@@ -27,7 +27,9 @@ namespace Zaltenor.MailDex.Lib.Readers
 			m.Bcc.AddRange(mime.Bcc.Mailboxes.Select(a => new MailAddress(a.Name, a.Address)));
 			if (mime.Date != DateTimeOffset.MinValue)
 				m.SentTime = mime.Date.UtcDateTime;
-			m.ReceivedTime = _ReceivedTime(mime);
+			// Without a Received header (a saved draft, or a PST message as readpst writes it) the
+			// Date is the nearest to a delivery time the file holds.
+			m.ReceivedTime = _ReceivedTime(mime) ?? m.SentTime;
 			m.HasAttachments = mime.Attachments.Any();
 			if (headersOnly)
 				return m;

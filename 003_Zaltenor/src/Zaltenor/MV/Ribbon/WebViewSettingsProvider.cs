@@ -65,7 +65,7 @@ namespace Zaltenor.MV.Ribbon
                 e.Cancel = true;
                 if (IsExternalLink(e.Uri))
                 {
-                    Process.Start(e.Uri);
+                    Zaltenor.Toys.ShellExecute.Open(e.Uri);
                 }
             }
         }
@@ -159,7 +159,7 @@ namespace Zaltenor.MV.Ribbon
             if(addressMatch.Success && IsExternalLink(e.Uri))
             {
                 e.Handled = true;
-                Process.Start(e.Uri);
+                Zaltenor.Toys.ShellExecute.Open(e.Uri);
             }
         }
     }
