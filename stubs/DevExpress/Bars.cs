@@ -446,6 +446,8 @@ namespace DevExpress.XtraBars
 			}
 			if (vertical) Width = size;
 			else Height = size;
+			// Mono may give an empty dock its old size back when the form first lays out: hide it.
+			Visible = size > 0;
 		}
 	}
 

@@ -280,7 +280,9 @@ namespace DevExpress.XtraBars.Docking
 		}
 
 		void ISupportInitialize.BeginInit() { }
-		void ISupportInitialize.EndInit() { }
+
+		/// <summary>The panels come up at the end of the form's initialisation: each is reported once.</summary>
+		void ISupportInitialize.EndInit() { foreach (DockPanel panel in _AllPanels()) OnVisibilityChanged(panel); }
 
 		public class RootPanelCollection : Collection<DockPanel>
 		{

@@ -4,7 +4,9 @@
 // (taken from the data source when none are defined), row handles (the rows as shown), the focused
 // and selected rows, cell values, unbound columns whose values come from CustomUnboundColumnData,
 // hit info, the row popup-menu event, and the column layout saved and restored as XML.
-// ShowGroupPanel and ShowAutoFilterRow are kept as switches; the grid shows neither.
+// ShowGroupPanel and ShowAutoFilterRow show bars over the grid: a column to group by (the rows are
+// sorted by it and each of its values is shown once) and a text that keeps the rows whose text
+// columns contain it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,6 +16,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using DevExpress.Data;
@@ -73,9 +76,10 @@ namespace DevExpress.XtraGrid
 		/// <summary>Raised for a key before the grid handles it; Handled stops the grid's handling.</summary>
 		public event KeyEventHandler ProcessGridKey;
 
+		/// <summary>Repaints the grid once the caller is done (a later change of a column format shows too).</summary>
 		public void RefreshDataSource()
 		{
-			Refresh();
+			Invalidate();
 		}
 
 		internal void SetList(object list) { base.DataSource = list; }
@@ -137,7 +141,8 @@ namespace DevExpress.XtraGrid.Columns
 		public OptionsFilterSettings OptionsFilter { get; private set; }
 		public int MaxWidth { get; set; }
 
-		public string Caption { get { return _caption ?? FieldName; } set { _caption = value; Apply(); } }
+		/// <summary>Without a caption of its own the field name is shown split into words ("DeliveryTime" -> "Delivery Time").</summary>
+		public string Caption { get { return _caption ?? System.Text.RegularExpressions.Regex.Replace(FieldName ?? "", "(?<=[a-z])(?=[A-Z])", " "); } set { _caption = value; Apply(); } }
 		public int Width { get { return GridCell != null ? GridCell.Width : _width; } set { _width = value; Apply(); } }
 		public int MinWidth { get { return _minWidth; } set { _minWidth = value; Apply(); } }
 		public RepositoryItem ColumnEdit { get { return _columnEdit; } set { _columnEdit = value; Apply(); } }
@@ -361,6 +366,10 @@ namespace DevExpress.XtraGrid.Views.Grid
 		PropertyDescriptorCollection _fields;
 		int _focusedRow = GridControl.InvalidRowHandle;
 		int _updating;
+		Panel _groupPanel, _filterRow;
+		ComboBox _groupBy;
+		TextBox _filter;
+		GridColumn _groupColumn;
 
 		public GridView()
 		{
@@ -498,7 +507,13 @@ namespace DevExpress.XtraGrid.Views.Grid
 			XElement sort = root.Element("Sort");
 			GridColumn sorted = sort != null ? Columns.ColumnByFieldName((string)sort.Attribute("FieldName")) : null;
 			if (sorted?.GridCell != null && sorted.GridCell.SortMode != DataGridViewColumnSortMode.NotSortable)
-				Grid.Sort(sorted.GridCell, (bool)sort.Attribute("Descending") ? ListSortDirection.Descending : ListSortDirection.Ascending);
+			{
+				ListSortDirection direction = (bool)sort.Attribute("Descending") ? ListSortDirection.Descending : ListSortDirection.Ascending;
+				Grid.Sort(sorted.GridCell, direction);
+				// Mono leaves the data unsorted while the grid has no rows: sort the list itself too.
+				if (_list is IBindingList list && list.SupportsSorting) list.ApplySort(_fields[sorted.FieldName], direction);
+				sorted.GridCell.HeaderCell.SortGlyphDirection = direction == ListSortDirection.Descending ? SortOrder.Descending : SortOrder.Ascending;
+			}
 		}
 
 		/// <summary>Puts a shown column at index among the shown ones (the others move up), the hidden
@@ -533,6 +548,63 @@ namespace DevExpress.XtraGrid.Views.Grid
 			else
 				foreach (GridColumn c in Columns) c.Apply();
 			Grid.SetList(_list);
+			_ApplyFilter();
+		}
+
+		/// <summary>Shows or hides the group panel and the auto filter row: bars docked over the grid in its parent.</summary>
+		internal void ShowBars()
+		{
+			if (Grid?.Parent == null) return;
+			if (_groupPanel == null && OptionsView.ShowGroupPanel)
+			{
+				_groupBy = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Left, Width = 200 };
+				_groupBy.Enter += (s, e) =>
+				{
+					_groupBy.Items.Clear();
+					_groupBy.Items.Add("");
+					foreach (GridColumn c in Columns.Where(c => c.Visible && IsBound(c.FieldName) && c.OptionsColumn.AllowGroup != DefaultBoolean.False))
+						_groupBy.Items.Add(c.Caption);
+				};
+				_groupBy.SelectedIndexChanged += (s, e) => _GroupBy(Columns.FirstOrDefault(c => c.Visible && c.Caption == _groupBy.Text));
+				_groupPanel = _Bar("Group by:", _groupBy);
+			}
+			if (_filterRow == null && OptionsView.ShowAutoFilterRow)
+			{
+				_filter = new TextBox { Dock = DockStyle.Fill };
+				_filter.TextChanged += (s, e) => _ApplyFilter();
+				_filterRow = _Bar("Filter:", _filter);
+			}
+			if (_groupPanel != null) _groupPanel.Visible = OptionsView.ShowGroupPanel;
+			if (_filterRow != null) _filterRow.Visible = OptionsView.ShowAutoFilterRow;
+			if (!OptionsView.ShowGroupPanel) _GroupBy(null);
+			if (!OptionsView.ShowAutoFilterRow && _filter != null) _filter.Text = "";
+		}
+
+		Panel _Bar(string caption, Control editor)
+		{
+			Panel bar = new Panel { Dock = DockStyle.Top, Height = editor.PreferredSize.Height + 4, Padding = new Padding(2) };
+			bar.Controls.Add(editor);
+			bar.Controls.Add(new Label { Text = caption, Dock = DockStyle.Left, AutoSize = true, TextAlign = ContentAlignment.MiddleLeft });
+			Grid.Parent.Controls.Add(bar);
+			return bar;
+		}
+
+		/// <summary>Sorts by the column, whose repeated values are then left blank; null ends the grouping.</summary>
+		void _GroupBy(GridColumn column)
+		{
+			_groupColumn = column?.GridCell != null && column.GridCell.SortMode != DataGridViewColumnSortMode.NotSortable ? column : null;
+			if (_groupColumn != null) Grid.Sort(_groupColumn.GridCell, ListSortDirection.Ascending);
+			Grid.Invalidate();
+		}
+
+		/// <summary>Keeps the rows of the DataView whose shown text columns contain the filter text.</summary>
+		void _ApplyFilter()
+		{
+			DataView view = _list as DataView;
+			if (view == null || _filter == null) return;
+			string text = Regex.Replace(_filter.Text, @"[\[\]*%]", "[$0]").Replace("'", "''");
+			view.RowFilter = text.Length == 0 ? "" : string.Join(" OR ", Columns.Where(c => c.Visible && FieldType(c.FieldName) == typeof(string))
+				.Select(c => "[" + c.FieldName.Replace("]", "\\]") + "] LIKE '%" + text + "%'"));
 		}
 
 		internal override void OnGridControl(GridControl grid)
@@ -547,6 +619,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 			grid.MouseUp += (s, e) => _OnMouseUp(e);
 			grid.CellFormatting += (s, e) => _OnCellFormatting(e);
 			grid.CellPainting += (s, e) => _OnCellPainting(e);
+			grid.ParentChanged += (s, e) => ShowBars();
 			if (grid.DataSource != null) Bind();
 		}
 
@@ -603,7 +676,12 @@ namespace DevExpress.XtraGrid.Views.Grid
 			if (e.RowIndex < 0 || e.ColumnIndex < 0) return;
 			GridColumn column = Grid.Columns[e.ColumnIndex].Tag as GridColumn;
 			if (column == null) return;
-			if (!IsBound(column.FieldName))
+			if (column == _groupColumn && e.RowIndex > 0 && Equals(e.Value, Grid[e.ColumnIndex, e.RowIndex - 1].Value))
+			{
+				e.Value = "";
+				e.FormattingApplied = true;
+			}
+			else if (!IsBound(column.FieldName))
 			{
 				object value = _Unbound(column, Grid.Rows[e.RowIndex].DataBoundItem, true, null);
 				e.Value = column.IsCheck ? (object)(value is bool && (bool)value) : Convert.ToString(value);
@@ -639,8 +717,10 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 			internal ViewSettings(GridView view) { _view = view; }
 
-			public bool ShowGroupPanel { get; set; }
-			public bool ShowAutoFilterRow { get; set; }
+			bool _showGroupPanel, _showAutoFilterRow;
+
+			public bool ShowGroupPanel { get { return _showGroupPanel; } set { _showGroupPanel = value; _view.ShowBars(); } }
+			public bool ShowAutoFilterRow { get { return _showAutoFilterRow; } set { _showAutoFilterRow = value; _view.ShowBars(); } }
 			public ShowButtonModeEnum ShowButtonMode { get; set; }
 
 			public bool ShowIndicator

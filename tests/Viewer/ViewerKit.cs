@@ -115,7 +115,7 @@ namespace Zaltenor.Tests.Viewer
 		public List<string> ExplorerFolders = new List<string>();
 
 		public MailHeader ShownMail { get { return null; } }
-		public IViewerStatus ViewerStatus { get { return null; } }
+		public IViewerStatus ViewerStatus { get; } = new FakeStatus();
 		public IMailTable MailList { get { return List; } }
 		public void SetExplorerFolderPosition(string folder, bool showItem) { ExplorerFolders.Add(folder); }
 		public void RestoreLastFolderPosition() { }
@@ -132,5 +132,16 @@ namespace Zaltenor.Tests.Viewer
 			context.GetField("_settings", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Zaltenor.MV.Properties.Settings());
 			return this;
 		}
+	}
+
+	/// <summary>A status bar that keeps nothing.</summary>
+	class FakeStatus : IViewerStatus
+	{
+		public string StatusActionText { get; set; }
+		public System.Drawing.Image StatusActionImage { get; set; }
+		public void SetProgressStatus(long total, long step) { }
+		public void SetStatusInfoText(string text, bool temporary) { }
+		public void SetProgressStatus(Zaltenor.Toys.ProgressStatus status) { }
+		public void SetActionStatus(Zaltenor.Toys.Action action) { }
 	}
 }

@@ -129,8 +129,8 @@ namespace Zaltenor.MV.Actions
 		/// </summary>
 		bool FilterMail(MailEx.MailHeader header, MailEx.IMailItem item, Detail.SearchParams prm)
 		{
-			// Header message date
-			if (!_CheckDate(header.SubmitTime)) return false;
+			// Header message date and the file types ticked in the dialog
+			if (!_CheckDate(header.SubmitTime) || !_CheckFormat(header.SourceFormat)) return false;
 
 			bool b = false, bf = false;
 
@@ -206,6 +206,9 @@ namespace Zaltenor.MV.Actions
 
 			// store corresponding options
 			searchParams.options = _dialog.Options;
+			// Without PST files ticked, containers met in the folder are not opened.
+			if (!_dialog.IncludePst)
+				searchParams.options |= MailEx.SearchOptions.DontSearchInSubMailContainers;
 			searchParams.isAdvancedSearch = _dialog.IsAdvancedSearch;
 			searchParams.isExtendedSearch = _dialog.IsExtendedSearch;
 		}
@@ -318,9 +321,11 @@ namespace Zaltenor.MV.Actions
 
 		private bool _CheckFormat(MailEx.MailFileFormat format)
 		{
+			// MHT has no box of its own; PST stands for every container (PST, OST, MBOX).
 			if (format == MailEx.MailFileFormat.EmlFile && _dialog.IncludeEml ||
 					format == MailEx.MailFileFormat.MsgFile && _dialog.IncludeMsg ||
-					format == MailEx.MailFileFormat.PstFile && _dialog.IncludePst)
+					MailEx.Helper.IsMailContainer(format) && _dialog.IncludePst ||
+					format == MailEx.MailFileFormat.Mht)
 			{
 				return true;
 			}

@@ -106,9 +106,6 @@ namespace Zaltenor.MV.Controls
 				StartDragging += _BaseControl_StartDragging;
 				AppContext.SettingsChanged += _AppContext_SettingsChanged;
 				_infos.DataUpdated += _MailInfoTable_DataUpdated;
-
-				// Overrides the MultiSelect = true set in InitializeComponent.
-				gridView1.OptionsSelection.MultiSelect = false;
 			}
 		}
 
@@ -555,6 +552,8 @@ namespace Zaltenor.MV.Controls
 		private void _AppContext_SettingsChanged(object sender, EventArgs e)
 		{
 			_UpdateTimerInterval();
+			// The date columns take the new date format.
+			_UpdateLocalization();
 		}
 
 		private void _MailListControl_Load(object sender, EventArgs e)

@@ -1057,6 +1057,8 @@ namespace Zaltenor.MV.Forms
             this.WindowState = AppContext.Settings.MainFormState;
             if (this.WindowState != FormWindowState.Maximized)
             {
+                // Manual, or the designer's CenterScreen moves the window again when it is shown.
+                this.StartPosition = FormStartPosition.Manual;
                 this.Location = AppContext.Settings.MainFormLocation;
                 this.Size = AppContext.Settings.MainFormSize;
             }
@@ -1071,6 +1073,7 @@ namespace Zaltenor.MV.Forms
             // UI state
             if (!this._LoadBarsLayout() && gui_reset)
                 minimize = true;
+            this._LoadDockLayout();
 
             // Set after the bar layout is loaded. It replaces the skin given to
             // defaultLookAndFeel1 in the designer.

@@ -39,7 +39,9 @@ namespace Zaltenor.MV.Jobs
 		{
 			// The short alternate name is used for the mail-file test when present; otherwise the
 			// file name is taken from the path.
-			if (Helper.IsMailFile(!String.IsNullOrEmpty(file.cAlternateFileName) ? file.cAlternateFileName : Path.GetFileName(path)) && go)
+			string name = !String.IsNullOrEmpty(file.cAlternateFileName) ? file.cAlternateFileName : Path.GetFileName(path);
+			// Containers are left out when the scan is told not to process them.
+			if (Helper.IsMailFile(name) && (processContainers || !Helper.IsMailContainer(name)) && go)
 			{
 				lock (locker)
 				{
