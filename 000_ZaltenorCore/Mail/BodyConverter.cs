@@ -1,54 +1,15 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
-using MimeKit.Text;
 
 namespace Zaltenor.Mail
 {
 	/// <summary>
-	/// Plain text of an HTML or RTF body, for messages that have no plain-text body.
+	/// Plain text of an RTF body, for messages that have no plain-text body (an HTML body's text
+	/// comes from SmartFormats' Html2Txt).
 	/// </summary>
 	internal static class BodyConverter
 	{
-		private static readonly HashSet<HtmlTagId> _BlockTags = new HashSet<HtmlTagId>
-		{
-			HtmlTagId.Br, HtmlTagId.P, HtmlTagId.Div, HtmlTagId.TR, HtmlTagId.LI, HtmlTagId.Table,
-			HtmlTagId.H1, HtmlTagId.H2, HtmlTagId.H3, HtmlTagId.H4, HtmlTagId.H5, HtmlTagId.H6, HtmlTagId.BlockQuote
-		};
-
-		/// <summary>The text of an HTML document: no head, script or style; a line break per block.</summary>
-		public static string HtmlToText(string html)
-		{
-			if (string.IsNullOrEmpty(html))
-				return string.Empty;
-
-			var sb = new StringBuilder();
-			var tokenizer = new HtmlTokenizer(new StringReader(html));
-			int hidden = 0;
-			while (tokenizer.ReadNextToken(out HtmlToken token))
-			{
-				if (token.Kind == HtmlTokenKind.Tag)
-				{
-					var tag = (HtmlTagToken)token;
-					if (tag.Id == HtmlTagId.Head || tag.Id == HtmlTagId.Script || tag.Id == HtmlTagId.Style)
-					{
-						if (tag.IsEndTag)
-							hidden = hidden > 0 ? hidden - 1 : 0;
-						else if (!tag.IsEmptyElement)
-							hidden++;
-					}
-					else if (_BlockTags.Contains(tag.Id) && (tag.Id == HtmlTagId.Br || !tag.IsEndTag))
-						sb.Append('\n');
-				}
-				else if (token.Kind == HtmlTokenKind.Data && hidden == 0)
-				{
-					sb.Append(Regex.Replace(((HtmlDataToken)token).Data, @"\s+", " "));
-				}
-			}
-			return Regex.Replace(sb.ToString(), @"[ \t]*\n[ \t]*", "\n").Trim().Replace("\n", "\r\n");
-		}
-
 		private static readonly Regex _RtfToken = new Regex(@"\\([a-z]{1,32})(-?\d{1,10})?[ ]?|\\'([0-9a-f]{2})|\\([^a-z])|([{}])|[\r\n]+|(.)",
 			RegexOptions.IgnoreCase | RegexOptions.Singleline);
 

@@ -1,12 +1,11 @@
 namespace Zaltenor.Mail
 {
 	/// <summary>
-	/// Kind of a message body. Each kind has two spellings in the callers, with one value.
+	/// Kind of a message body. Html and Rtf have two spellings in the callers, each with one value.
 	/// </summary>
 	public enum BodyType
 	{
 		Plain = 0,
-		PlainText = Plain,
 		Html = 1,
 		HTMLBody = Html,
 		Rtf = 2,

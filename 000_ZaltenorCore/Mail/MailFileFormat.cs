@@ -8,7 +8,6 @@ namespace Zaltenor.Mail
 	{
 		/// <summary>Not a mail file.</summary>
 		NONE = 0,
-		Missing = NONE,
 
 		EmlFile = 1,
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using Zaltenor.MailDex.Lib.Messaging;
 using Zaltenor.MailDex.Lib.Readers;
+using Zaltenor.SmartFormats.Converters;
 
 namespace Zaltenor.Mail
 {
@@ -108,7 +109,7 @@ namespace Zaltenor.Mail
 					return Message.BodyText;
 				switch (BodyType)
 				{
-					case BodyType.Html: return BodyConverter.HtmlToText(Message.BodyHtml);
+					case BodyType.Html: return new Html2Txt().Convert(Message.BodyHtml);
 					case BodyType.Rtf: return BodyConverter.RtfToText(Message.BodyRtf);
 					default: return string.Empty;
 				}
@@ -142,7 +143,7 @@ namespace Zaltenor.Mail
 					string cid = "cid:" + a.ContentId;
 					if (body.IndexOf(cid, StringComparison.OrdinalIgnoreCase) < 0)
 						continue;
-					string name = "inline" + (++n) + "_" + string.Concat(a.FileName.Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c));
+					string name = "inline" + (++n) + "_" + a.FileName;
 					a.Save(Path.Combine(dir, name));
 					body = body.Replace(cid, name);
 				}

@@ -13,7 +13,6 @@ namespace Zaltenor.SmartFormats
 	[Flags]
 	public enum ConvertStatus
 	{
-		None = 0,
 		Ok = 1,
 		NeedsFileName = 2,
 	}
@@ -100,12 +99,7 @@ namespace Zaltenor.SmartFormats
 			this._text = null;
 			if (this._ownsFile && this._file != null)
 			{
-				try
-				{
-					Directory.Delete(Path.GetDirectoryName(this._file), true);
-				}
-				catch (IOException) {}
-				catch (UnauthorizedAccessException) {}
+				TempFolder.CleanUp(Path.GetDirectoryName(this._file));
 				this._ownsFile = false;
 			}
 		}

@@ -18,20 +18,18 @@ namespace Zaltenor.Toys
 		private volatile bool _canceled;
 		private DateTime _lastReport = DateTime.MinValue;
 
-		protected Action() : this(string.Empty, string.Empty) { }
+		protected Action() : this(string.Empty) { }
 
-		protected Action(string title) : this(title, string.Empty) { }
-
-		protected Action(string title, string description)
+		protected Action(string title)
 		{
 			Title = title;
-			Description = description;
 			Progress = new ProgressStatus();
 		}
 
-		public string Title { get; private set; }
+		/// <param name="description">shown nowhere</param>
+		protected Action(string title, string description) : this(title) { }
 
-		public string Description { get; private set; }
+		public string Title { get; private set; }
 
 		public Image Image { get; set; }
 
@@ -95,7 +93,7 @@ namespace Zaltenor.Toys
 		protected bool ReportProgress()
 		{
 			_lastReport = DateTime.UtcNow;
-			ActionManager.Report(this);
+			ActionManager.Report();
 			return !Canceled;
 		}
 
@@ -106,14 +104,9 @@ namespace Zaltenor.Toys
 		}
 	}
 
+	/// <summary>An action started, stopped or reported; the handlers read ActionManager.CurrentAction.</summary>
 	public class ActionEventArgs : EventArgs
 	{
-		public ActionEventArgs(Action action)
-		{
-			Action = action;
-		}
-
-		public Action Action { get; private set; }
 	}
 
 	/// <summary>The running actions (an action may run inside another's DoWork), newest last.</summary>
@@ -167,19 +160,19 @@ namespace Zaltenor.Toys
 					_running.ForEach(a => { if (a.GetType() == action.GetType()) a.Canceled = true; });
 				_running.Add(action);
 			}
-			EventActionStarted?.Invoke(null, new ActionEventArgs(action));
+			EventActionStarted?.Invoke(null, new ActionEventArgs());
 		}
 
 		internal static void End(Action action)
 		{
 			lock (_running)
 				_running.Remove(action);
-			EventActionStoped?.Invoke(null, new ActionEventArgs(action));
+			EventActionStoped?.Invoke(null, new ActionEventArgs());
 		}
 
-		internal static void Report(Action action)
+		internal static void Report()
 		{
-			EventReportProgress?.Invoke(null, new ActionEventArgs(action));
+			EventReportProgress?.Invoke(null, new ActionEventArgs());
 		}
 	}
 }

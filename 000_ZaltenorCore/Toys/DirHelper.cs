@@ -9,7 +9,6 @@ namespace Zaltenor.Toys
 		/// <summary>What a scan reports of an entry; only the fields the callers read.</summary>
 		public struct WIN32_FIND_DATAW
 		{
-			public string cFileName;
 			/// <summary>The short (8.3) name; empty, file systems here have none.</summary>
 			public string cAlternateFileName;
 			/// <summary>Free for the caller (a running file count, for instance).</summary>
@@ -39,7 +38,7 @@ namespace Zaltenor.Toys
 
 			foreach (FileSystemInfo entry in entries)
 			{
-				var data = new WIN32_FIND_DATAW { cFileName = entry.Name, cAlternateFileName = string.Empty };
+				var data = new WIN32_FIND_DATAW { cAlternateFileName = string.Empty };
 				bool isDir = (entry.Attributes & FileAttributes.Directory) != 0;
 				// Links to folders are not followed, so a link loop cannot recurse forever.
 				if (isDir && (entry.Attributes & FileAttributes.ReparsePoint) != 0)
@@ -54,13 +53,6 @@ namespace Zaltenor.Toys
 
 	public class DirectoryEnumerateEventArgs : EventArgs
 	{
-		public DirectoryEnumerateEventArgs(string path)
-		{
-			Path = path;
-		}
-
-		public string Path { get; private set; }
-
 		/// <summary>Set by a handler to stop the enumeration.</summary>
 		public bool Cancel { get; set; }
 	}
@@ -115,7 +107,7 @@ namespace Zaltenor.Toys
 
 			foreach (FileSystemInfo entry in entries)
 			{
-				var step = new DirectoryEnumerateEventArgs(entry.FullName);
+				var step = new DirectoryEnumerateEventArgs();
 				EnumetareStep?.Invoke(this, step);
 				if (step.Cancel)
 					return false;

@@ -5,7 +5,6 @@ namespace Zaltenor.Toys
 	/// <summary>Base of the application's own exceptions.</summary>
 	public class ApplicationException : Exception
 	{
-		public ApplicationException() { }
 		public ApplicationException(string message) : base(message) { }
 		public ApplicationException(string message, Exception inner) : base(message, inner) { }
 	}
@@ -21,12 +20,6 @@ namespace Zaltenor.Toys
 	public class CriticalException : ApplicationException
 	{
 		public CriticalException(string message) : base(message) { }
-	}
-
-	/// <summary>A warning: the operation did not complete, nothing is broken.</summary>
-	public class WarningException : ApplicationException
-	{
-		public WarningException(string message, Exception inner) : base(message, inner) { }
 	}
 
 	/// <summary>The user cancelled; Action.Run ends the action as cancelled, not as an error.</summary>

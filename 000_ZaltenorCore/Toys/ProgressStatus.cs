@@ -67,17 +67,14 @@ namespace Zaltenor.Toys
 		public bool Canceled { get; set; }
 	}
 
-	/// <summary>An error on one path while a job goes on with the others.</summary>
+	/// <summary>
+	/// An error on one path while a job goes on with the others. Only a handler of the viewer names
+	/// it, and nothing raises it.
+	/// </summary>
 	public class ProgressExceptionEventArgs : EventArgs
 	{
-		public ProgressExceptionEventArgs(Exception exception, string path)
-		{
-			Exception = exception;
-			Path = path;
-		}
+		public Exception Exception { get; }
 
-		public Exception Exception { get; private set; }
-
-		public string Path { get; private set; }
+		public string Path { get; }
 	}
 }

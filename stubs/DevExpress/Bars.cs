@@ -20,13 +20,13 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraBars
 {
-	public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
-	[Flags] public enum BarCanDockStyle { None = 0, Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, All = 31 }
-	public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
-	public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
-	[Flags] public enum BarLinkUserDefines { None = 0, Caption = 1, Glyph = 2, PaintStyle = 4, Width = 8 }
-	public enum BarItemLinkAlignment { Default, Left, Right }
-	public enum BarStaticItemSize { None, Content, Spring }
+	public enum BarDockStyle { None, Left, Top, Right, Bottom }
+	[Flags] public enum BarCanDockStyle { None = 0, Bottom = 16 }
+	public enum BarItemVisibility { Always, Never }
+	public enum BarItemPaintStyle { Standard, CaptionGlyph }
+	[Flags] public enum BarLinkUserDefines { None = 0, Caption = 1, PaintStyle = 4, Width = 8 }
+	public enum BarItemLinkAlignment { Default, Right }
+	public enum BarStaticItemSize { None, Spring }
 
 	public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 

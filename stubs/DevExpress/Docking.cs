@@ -17,21 +17,14 @@ using System.Xml.Linq;
 namespace DevExpress.XtraBars.Docking
 {
 	public enum DockingStyle { Float, Top, Bottom, Left, Right, Fill }
-	public enum DockVisibility { Visible, Hidden, AutoHide }
+	public enum DockVisibility { Visible, Hidden }
 
 	public delegate void VisibilityChangedEventHandler(object sender, VisibilityChangedEventArgs e);
 
-	public class VisibilityChangedEventArgs : EventArgs
-	{
-		internal VisibilityChangedEventArgs(DockPanel panel) { Panel = panel; }
-
-		internal DockPanel Panel { get; private set; }
-	}
+	public class VisibilityChangedEventArgs : EventArgs { }
 
 	public class DockPanelEventArgs : EventArgs
 	{
-		internal DockPanelEventArgs(DockPanel panel) { Panel = panel; }
-
 		public DockPanel Panel { get; private set; }
 	}
 
@@ -113,7 +106,7 @@ namespace DevExpress.XtraBars.Docking
 				DockPanel container = Parent as DockPanel;
 				if (container != null && container._children.Contains(this)) container._RefreshTabs();
 				else _RefreshTabs();
-				_Owner?.OnVisibilityChanged(this);
+				_Owner?.OnVisibilityChanged();
 			}
 		}
 
@@ -263,9 +256,9 @@ namespace DevExpress.XtraBars.Docking
 			}
 		}
 
-		internal void OnVisibilityChanged(DockPanel panel)
+		internal void OnVisibilityChanged()
 		{
-			VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs(panel));
+			VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs());
 		}
 
 		IEnumerable<DockPanel> _AllPanels()
@@ -281,8 +274,8 @@ namespace DevExpress.XtraBars.Docking
 
 		void ISupportInitialize.BeginInit() { }
 
-		/// <summary>The panels come up at the end of the form's initialisation: each is reported once.</summary>
-		void ISupportInitialize.EndInit() { foreach (DockPanel panel in _AllPanels()) OnVisibilityChanged(panel); }
+		/// <summary>The panels come up at the end of the form's initialisation: that is reported once.</summary>
+		void ISupportInitialize.EndInit() { OnVisibilityChanged(); }
 
 		public class RootPanelCollection : Collection<DockPanel>
 		{

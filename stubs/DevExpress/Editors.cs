@@ -14,8 +14,8 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors
 {
-	public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
-	public enum ImageLocation { Default, TopCenter, MiddleLeft, MiddleCenter, MiddleRight, BottomCenter }
+	public enum LabelAutoSizeMode { Default, None, Horizontal }
+	public enum ImageLocation { Default, TopCenter, MiddleCenter, MiddleRight, BottomCenter }
 
 	public class XtraForm : Form
 	{
@@ -231,16 +231,15 @@ namespace DevExpress.XtraEditors
 			foreach (EditorButton eb in Properties.Buttons.Count > 0 ? Properties.Buttons : new Collection<EditorButton> { new EditorButton() })
 			{
 				if (!eb.Visible) continue;
-				EditorButton current = eb;
 				Label b = new Label { Dock = DockStyle.Right, Width = 20, Enabled = eb.Enabled, Cursor = Cursors.Hand, BorderStyle = BorderStyle.FixedSingle, BackColor = SystemColors.Control, TextAlign = ContentAlignment.MiddleCenter };
 				if (eb.Image != null) b.Image = eb.Image;
 				else b.Text = eb.Kind == ButtonPredefines.Combo ? "v" : !string.IsNullOrEmpty(eb.Caption) ? eb.Caption : "...";
-				b.Click += (s, e) => _Press(current);
+				b.Click += (s, e) => _Press();
 				Controls.Add(b);
 			}
 		}
 
-		void _Press(EditorButton button)
+		void _Press()
 		{
 			ButtonPressed?.Invoke(this, new ButtonPressedEventArgs());
 			Properties.RaiseButtonClick(this);
@@ -253,7 +252,7 @@ namespace DevExpress.XtraEditors
 				if (eb.Shortcut != null && eb.Shortcut.Key == e.KeyData && eb.Enabled)
 				{
 					e.Handled = e.SuppressKeyPress = true;
-					_Press(eb);
+					_Press();
 					return;
 				}
 			}
@@ -414,9 +413,9 @@ namespace DevExpress.XtraEditors
 
 namespace DevExpress.XtraEditors.Controls
 {
-	public enum ButtonPredefines { Ellipsis, Glyph, Combo, DropDown, Close }
+	public enum ButtonPredefines { Ellipsis, Glyph, Combo }
 	public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
-	public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D }
+	public enum BorderStyles { Default, NoBorder, Flat, UltraFlat }
 	public enum StringId { CaptionError }
 
 	public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);

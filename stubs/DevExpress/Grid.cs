@@ -135,7 +135,6 @@ namespace DevExpress.XtraGrid.Columns
 		}
 
 		public string FieldName { get; set; }
-		public string Name { get; set; }
 		public FormatInfo DisplayFormat { get; private set; }
 		public OptionsColumnSettings OptionsColumn { get; private set; }
 		public OptionsFilterSettings OptionsFilter { get; private set; }
@@ -263,7 +262,7 @@ namespace DevExpress.XtraGrid.Columns
 
 namespace DevExpress.XtraGrid.Views.Base
 {
-	public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedCell, ShowForFocusedRow, ShowOnlyInEditor }
+	public enum ShowButtonModeEnum { Default, ShowForFocusedCell }
 
 	public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
 	public delegate void CustomColumnDataEventHandler(object sender, CustomColumnDataEventArgs e);
@@ -311,8 +310,6 @@ namespace DevExpress.XtraGrid.Views.Base
 		public Rectangle Bounds { get { return _e.CellBounds; } }
 		public int RowHandle { get { return _e.RowIndex; } }
 		public GridColumn Column { get; private set; }
-		public object CellValue { get { return _e.Value; } }
-		public string DisplayText { get { return Convert.ToString(_e.FormattedValue); } }
 		public bool Handled { get; set; }
 
 		public void DefaultDraw() { _e.Paint(_e.ClipBounds, DataGridViewPaintParts.All); }
@@ -344,8 +341,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-	public enum GridMenuType { User, Summary, Column, Group, Row }
-	public enum DrawFocusRectStyle { None, CellFocus, RowFocus, RowFullFocus }
+	public enum GridMenuType { User, Column, Row }
+	public enum DrawFocusRectStyle { None, RowFocus }
 
 	public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
 

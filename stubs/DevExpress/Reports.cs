@@ -24,8 +24,8 @@ using DevExpress.XtraPrinting.Preview;
 
 namespace DevExpress.XtraReports.UI
 {
-	public enum PageBreak { None, BeforeBand, BeforeBandExceptFirstEntry, AfterBand, AfterBandExceptLastEntry }
-	public enum XRRichTextStreamType { RtfText, PlainText, HtmlText }
+	public enum PageBreak { None, BeforeBandExceptFirstEntry }
+	public enum XRRichTextStreamType { RtfText, HtmlText }
 
 	public class XRControl : Component
 	{
@@ -121,9 +121,7 @@ namespace DevExpress.XtraReports.UI
 
 	public class GroupField
 	{
-		public GroupField(string fieldName) { FieldName = fieldName; }
-
-		internal string FieldName { get; private set; }
+		public GroupField(string fieldName) { }
 	}
 
 	public class BandCollection : Collection<Band>
@@ -348,8 +346,8 @@ namespace DevExpress.XtraReports.UI
 namespace DevExpress.XtraPrinting
 {
 	public enum PrintingSystemCommand { HighlightEditingFields, PrintDirect, Print, Customize, StopPageBuilding }
-	public enum CommandVisibility { None, Menu, Toolbar, All }
-	public enum TextAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight }
+	public enum CommandVisibility { None }
+	public enum TextAlignment { TopLeft }
 
 	public class PaddingInfo
 	{
@@ -397,8 +395,6 @@ namespace DevExpress.XtraPrinting
 		}
 
 		internal bool IsShown(PrintingSystemCommand command) { return !_hidden.Contains(command); }
-
-		internal XtraReports.UI.XtraReport Report { get { return _report; } }
 
 		public class DocumentInfo
 		{

@@ -8,11 +8,11 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraRichEdit
 {
-	public enum RichEditViewType { PrintLayout, Draft, Simple }
-	public enum DocumentLayoutUnit { Document, Twip, Pixel }
-	public enum DocumentFormat { Undefined, PlainText, Rtf, Html }
-	public enum RichEditRulerVisibility { Auto, Visible, Hidden }
-	public enum RichEditScrollbarVisibility { Auto, Visible, Hidden }
+	public enum RichEditViewType { PrintLayout, Simple }
+	public enum DocumentLayoutUnit { Document, Pixel }
+	public enum DocumentFormat { Undefined, PlainText, Rtf }
+	public enum RichEditRulerVisibility { Auto, Hidden }
+	public enum RichEditScrollbarVisibility { Auto, Hidden }
 
 	public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);
 

@@ -10,8 +10,6 @@ using DevExpress.XtraTreeList.Nodes;
 
 namespace DevExpress.XtraTreeList
 {
-	public enum HitInfoType { None, Empty, Button, Cell, SelectImage, Row }
-
 	public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
 
 	public class FocusedNodeChangedEventArgs : EventArgs
@@ -24,10 +22,9 @@ namespace DevExpress.XtraTreeList
 	/// <summary>What lies under a point of the tree.</summary>
 	public class TreeListHitInfo
 	{
-		internal TreeListHitInfo(TreeListNode node, HitInfoType type) { Node = node; HitInfoType = type; }
+		internal TreeListHitInfo(TreeListNode node) { Node = node; }
 
 		public TreeListNode Node { get; private set; }
-		public HitInfoType HitInfoType { get; private set; }
 	}
 
 	public class TreeList : TreeView
@@ -93,17 +90,10 @@ namespace DevExpress.XtraTreeList
 		}
 
 		public new TreeListNode GetNodeAt(Point pt) { return base.GetNodeAt(pt) as TreeListNode; }
-		public new TreeListNode GetNodeAt(int x, int y) { return base.GetNodeAt(x, y) as TreeListNode; }
 
 		public TreeListHitInfo CalcHitInfo(Point pt)
 		{
-			TreeViewHitTestInfo info = HitTest(pt);
-			TreeViewHitTestLocations l = info.Location;
-			HitInfoType type = info.Node == null ? HitInfoType.Empty
-				: (l & TreeViewHitTestLocations.PlusMinus) != 0 ? HitInfoType.Button
-				: (l & TreeViewHitTestLocations.Image) != 0 ? HitInfoType.SelectImage
-				: (l & TreeViewHitTestLocations.Label) != 0 ? HitInfoType.Cell : HitInfoType.Row;
-			return new TreeListHitInfo(info.Node as TreeListNode, type);
+			return new TreeListHitInfo(HitTest(pt).Node as TreeListNode);
 		}
 
 		/// <summary>Starts editing the focused node's text (when OptionsBehavior.Editable).</summary>
@@ -157,7 +147,6 @@ namespace DevExpress.XtraTreeList.Nodes
 
 		public void CopyTo(TreeListNode[] array, int index) { _nodes.CopyTo(array, index); }
 		public void Clear() { _nodes.Clear(); }
-		public void Remove(TreeListNode node) { _nodes.Remove(node); }
 
 		public IEnumerator<TreeListNode> GetEnumerator()
 		{

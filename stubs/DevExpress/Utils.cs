@@ -13,8 +13,8 @@ namespace DevExpress.Utils
 	public enum DefaultBoolean { True, False, Default }
 	public enum HorzAlignment { Default, Near, Center, Far }
 	public enum WordWrap { Default, Wrap, NoWrap }
-	public enum FormatType { None, Numeric, DateTime, Custom }
-	public enum ToolTipAnchor { Default, Object, Cursor }
+	public enum FormatType { None, Numeric, DateTime }
+	public enum ToolTipAnchor { Default }
 
 	/// <summary>Look of a control; the owner applies it when Changed fires.</summary>
 	public class AppearanceObject
@@ -108,9 +108,7 @@ namespace DevExpress.Utils
 
 		public class ImageNames
 		{
-			readonly Dictionary<int, string> _keys = new Dictionary<int, string>();
-
-			public void SetKeyName(int index, string name) { _keys[index] = name; }
+			public void SetKeyName(int index, string name) { }
 		}
 	}
 
@@ -180,7 +178,6 @@ namespace DevExpress.LookAndFeel
 
 	public class DefaultLookAndFeel : Component
 	{
-		public DefaultLookAndFeel() { }
 		public DefaultLookAndFeel(IContainer container) { container?.Add(this); }
 
 		public UserLookAndFeel LookAndFeel { get { return UserLookAndFeel.Default; } }
@@ -197,7 +194,7 @@ namespace DevExpress.Skins
 
 namespace DevExpress.Data
 {
-	public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
+	public enum UnboundColumnType { Bound, Boolean }
 }
 
 namespace DevExpress.Drawing

@@ -58,10 +58,10 @@ namespace QlmLicenseLib
 
 	public class LicenseInfo : ILicenseInfo
 	{
-		public string ComputerKey { get; set; } = string.Empty;
-		public DateTime ServerDate { get; set; }
-		public string Email { get; set; } = string.Empty;
-		public string FullName { get; set; } = string.Empty;
+		public string ComputerKey { get; } = string.Empty;
+		public DateTime ServerDate { get; }
+		public string Email { get; } = string.Empty;
+		public string FullName { get; } = string.Empty;
 		public ReturnStatus Status { get; set; } = ReturnStatus.rcNoError;
 	}
 

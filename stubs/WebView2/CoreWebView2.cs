@@ -39,7 +39,7 @@ namespace Microsoft.Web.WebView2.Core
 
 	public class CoreWebView2WebResourceRequest
 	{
-		public string Uri { get; set; }
+		public string Uri { get; }
 	}
 
 	public enum CoreWebView2WebResourceContext
@@ -80,7 +80,7 @@ namespace Microsoft.Web.WebView2.Core
 
 	public class CoreWebView2NewWindowRequestedEventArgs : EventArgs
 	{
-		public string Uri { get; set; }
+		public string Uri { get; }
 		public bool Handled { get; set; }
 	}
 
@@ -95,7 +95,7 @@ namespace Microsoft.Web.WebView2.Core
 
 	public class CoreWebView2WebResourceRequestedEventArgs : EventArgs
 	{
-		public CoreWebView2WebResourceRequest Request { get; set; }
+		public CoreWebView2WebResourceRequest Request { get; }
 		public CoreWebView2WebResourceResponse Response { get; set; }
 	}
 

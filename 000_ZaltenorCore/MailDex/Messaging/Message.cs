@@ -13,8 +13,6 @@ namespace Zaltenor.MailDex.Lib.Messaging
 	/// </summary>
 	public class Message
 	{
-		/// <summary>The file read: the mail file, or the container (PST, OST, MBOX).</summary>
-		public string FilePath { get; internal set; }
 		/// <summary>Folder inside the container, "/"-separated; "/" for a single mail file.</summary>
 		public string FolderPath { get; internal set; } = "/";
 		/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Zaltenor.Mail;
 
 namespace Zaltenor.MailDex.Lib.Messaging
 {
@@ -12,14 +11,13 @@ namespace Zaltenor.MailDex.Lib.Messaging
 	{
 		private readonly Action<Stream> _write;
 
-		internal MessageAttachment(string fileName, string contentType, string contentId, bool inline, AttachmentType type, Action<Stream> write)
+		internal MessageAttachment(string fileName, string contentType, string contentId, bool inline, Action<Stream> write)
 		{
 			string name = string.Concat((fileName ?? string.Empty).Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c)).Trim();
 			FileName = name.Length > 0 ? name : "attachment";
 			ContentType = string.IsNullOrEmpty(contentType) ? "application/octet-stream" : contentType;
 			ContentId = contentId;
 			IsInline = inline;
-			Type = type;
 			_write = write;
 		}
 
@@ -31,7 +29,6 @@ namespace Zaltenor.MailDex.Lib.Messaging
 		public string ContentId { get; }
 		/// <summary>An image shown inside the HTML body rather than a file of the message.</summary>
 		public bool IsInline { get; }
-		public AttachmentType Type { get; }
 
 		/// <summary>Writes the attachment's content (decoded) to path.</summary>
 		public void Save(string path)

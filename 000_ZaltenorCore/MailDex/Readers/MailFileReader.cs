@@ -20,11 +20,6 @@ namespace Zaltenor.MailDex.Lib.Readers
 			_format = format;
 		}
 
-		protected override Folder BuildRoot()
-		{
-			return new Folder(Path.GetFileName(FilePath), "/");
-		}
-
 		protected override IEnumerable<Message> ReadFolder(Folder folder, bool headersOnly)
 		{
 			if (folder.Path == "/")
@@ -39,13 +34,9 @@ namespace Zaltenor.MailDex.Lib.Readers
 
 		private Message _Load(bool headersOnly)
 		{
-			Message m;
 			if (_format == MailFileFormat.MSG)
-				m = MessageLoader.FromMsg(FilePath, headersOnly);
-			else
-				m = MessageLoader.FromMime(MimeMessage.Load(FilePath), headersOnly, new FileInfo(FilePath).Length);
-			m.FilePath = FilePath;
-			return m;
+				return MessageLoader.FromMsg(FilePath, headersOnly);
+			return MessageLoader.FromMime(MimeMessage.Load(FilePath), headersOnly, new FileInfo(FilePath).Length);
 		}
 	}
 }

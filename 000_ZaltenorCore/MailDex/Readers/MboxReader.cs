@@ -18,11 +18,6 @@ namespace Zaltenor.MailDex.Lib.Readers
 		{
 		}
 
-		protected override Folder BuildRoot()
-		{
-			return new Folder(Path.GetFileName(FilePath), "/");
-		}
-
 		protected override IEnumerable<Message> ReadFolder(Folder folder, bool headersOnly)
 		{
 			if (folder.Path != "/")
@@ -60,7 +55,6 @@ namespace Zaltenor.MailDex.Lib.Readers
 		private Message _Message(MimeMessage mime, bool headersOnly, long offset, long size)
 		{
 			Message m = MessageLoader.FromMime(mime, headersOnly, size);
-			m.FilePath = FilePath;
 			m.EntryId = offset.ToString(CultureInfo.InvariantCulture);
 			return m;
 		}

@@ -62,14 +62,12 @@ namespace Zaltenor.MailDex.Lib.Readers
 			if (entity is MessagePart mp)
 			{
 				string name = mp.ContentDisposition?.FileName ?? (mp.Message?.Subject ?? "message") + ".eml";
-				return new MessageAttachment(name, mp.ContentType.MimeType, mp.ContentId, inline, AttachmentType.EmbeddedMessage,
-					s => mp.Message?.WriteTo(s));
+				return new MessageAttachment(name, mp.ContentType.MimeType, mp.ContentId, inline, s => mp.Message?.WriteTo(s));
 			}
 
 			var part = (MimePart)entity;
-			AttachmentType type = part is TnefPart ? AttachmentType.Tnef : AttachmentType.ByValue;
-			string file = part.FileName ?? (type == AttachmentType.Tnef ? "winmail.dat" : part.ContentId);
-			return new MessageAttachment(file, part.ContentType.MimeType, part.ContentId, inline, type, s => part.Content?.DecodeTo(s));
+			string file = part.FileName ?? (part is TnefPart ? "winmail.dat" : part.ContentId);
+			return new MessageAttachment(file, part.ContentType.MimeType, part.ContentId, inline, s => part.Content?.DecodeTo(s));
 		}
 
 		public static Message FromMsg(string path, bool headersOnly)
@@ -104,8 +102,7 @@ namespace Zaltenor.MailDex.Lib.Readers
 					if (item is Storage.Attachment a)
 					{
 						byte[] data = a.Data ?? new byte[0];
-						m.Attachments.Add(new MessageAttachment(a.FileName, a.MimeType, a.ContentId, _IsInline(a),
-							a.OleAttachment ? AttachmentType.Ole : AttachmentType.ByValue, s => s.Write(data, 0, data.Length)));
+						m.Attachments.Add(new MessageAttachment(a.FileName, a.MimeType, a.ContentId, _IsInline(a), s => s.Write(data, 0, data.Length)));
 					}
 					else if (item is Storage.Message embedded)
 					{
@@ -113,7 +110,7 @@ namespace Zaltenor.MailDex.Lib.Readers
 						embedded.Save(stream);
 						byte[] data = stream.ToArray();
 						m.Attachments.Add(new MessageAttachment((embedded.Subject ?? "message") + ".msg", "application/vnd.ms-outlook", null, false,
-							AttachmentType.EmbeddedMessage, s => s.Write(data, 0, data.Length)));
+							s => s.Write(data, 0, data.Length)));
 					}
 				}
 				m.ToMime = () => ToMime(m);

@@ -31,7 +31,7 @@ namespace Zaltenor.MailDex.Lib.Readers
 
 		protected override Folder BuildRoot()
 		{
-			var root = new Folder(Path.GetFileName(FilePath), "/");
+			Folder root = base.BuildRoot();
 			_AddSubFolders(root, _dir);
 			return root;
 		}
@@ -75,7 +75,6 @@ namespace Zaltenor.MailDex.Lib.Readers
 		{
 			Message m = MessageLoader.FromMime(MimeMessage.Load(file), headersOnly, new FileInfo(file).Length);
 			string id = file.Substring(_dir.Length + 1).Replace(Path.DirectorySeparatorChar, '/');
-			m.FilePath = FilePath;
 			m.EntryId = id;
 			m.FolderPath = "/" + (id.Contains('/') ? id.Substring(0, id.LastIndexOf('/')) : string.Empty);
 			return m;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Zaltenor.MailDex.Lib.Messaging;
 using Zaltenor.MailDex.Lib.PST.Messaging;
@@ -31,7 +32,11 @@ namespace Zaltenor.MailDex.Lib.Readers
 			}
 		}
 
-		protected abstract Folder BuildRoot();
+		/// <summary>The root folder alone, named after the file; the PST/OST reader adds its subfolders.</summary>
+		protected virtual Folder BuildRoot()
+		{
+			return new Folder(Path.GetFileName(FilePath), "/");
+		}
 
 		/// <summary>The messages of this one folder.</summary>
 		protected abstract IEnumerable<Message> ReadFolder(Folder folder, bool headersOnly);

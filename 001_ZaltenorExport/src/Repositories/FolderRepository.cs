@@ -225,8 +225,8 @@ namespace Zaltenor.Export.Repositories
 		public virtual void Finish() {}
 
 		/// <summary>
-		/// Packs the files (relative to baseDir) into zipFile, with the store properties (password,
-		/// level) handed to the ZIP converter, then deletes them and the folders they leave empty.
+		/// Packs the files (relative to baseDir) into zipFile, with the store properties handed to the
+		/// ZIP converter, then deletes them and the folders they leave empty.
 		/// </summary>
 		internal static void ZipTarget(ExportProfile profile, string zipFile, string baseDir, string[] files)
 		{

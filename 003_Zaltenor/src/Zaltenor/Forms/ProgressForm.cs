@@ -77,12 +77,6 @@ namespace Zaltenor.Forms
 		/// <summary>Show waits until the operation has lasted DelayTime (true by default).</summary>
 		public bool Delayed { get; set; }
 
-		/// <summary>Cancel was pressed.</summary>
-		public bool Canceled
-		{
-			get { return _canceled; }
-		}
-
 		public new void Show()
 		{
 			Show(null);

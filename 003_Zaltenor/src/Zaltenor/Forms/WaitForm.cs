@@ -16,10 +16,6 @@ namespace Zaltenor.Forms
 		readonly Button _buttonCancel = new Button();
 		readonly string _caption;
 
-		public WaitForm() : this(null)
-		{
-		}
-
 		public WaitForm(string caption)
 		{
 			_caption = caption;

@@ -3,15 +3,11 @@ using System;
 namespace Zaltenor.LP
 {
 	/// <summary>
-	/// Raised by the licence protection when it finds the program tampered with; Message tells the user why.
+	/// A licence protection alert: Message tells the user why. AppContext has a handler for it; no
+	/// protection here raises one.
 	/// </summary>
 	public class ProtectAlertEventArgs : EventArgs
 	{
-		public ProtectAlertEventArgs(string message)
-		{
-			Message = message;
-		}
-
 		public string Message { get; private set; }
 	}
 }

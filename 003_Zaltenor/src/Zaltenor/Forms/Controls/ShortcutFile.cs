@@ -36,11 +36,6 @@ namespace Zaltenor.Forms.Controls
 			_path = path;
 		}
 
-		public string FilePath
-		{
-			get { return _path; }
-		}
-
 		/// <summary>A new, empty shortcut; Save writes it to path.</summary>
 		public static ShortcutFile Create(string path)
 		{

@@ -1816,8 +1816,6 @@ namespace Zaltenor.MV.Forms
                     this.StatusActionImage = MV.Properties.Resources.DefaultActionIcon;
 
                     this.SetProgressStatus(progress.Status.Total, progress.Status.Step);
-                    if (this.progressForm == null)
-                        this.BeginProgressForm(Localizer.Action_ExportMails_Progress, this.StopBackgroundJob).Show(this);
                     this.progressForm.Progress(progress.Status);
                 }
             }
