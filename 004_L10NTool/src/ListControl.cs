@@ -144,7 +144,7 @@ namespace L10NTool
 				string tgt;
 				bool translated = _IsKeyTranslated(pair.Key, pair.Value, out tgt);
 
-				if (!_showTranslated && !translated)
+				if (!_showTranslated && translated)
 					continue;
 
 				var item = new ListViewItem(pair.Key);

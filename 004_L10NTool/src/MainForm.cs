@@ -28,8 +28,8 @@ namespace L10NTool
 			_list.DataChanged += delegate { _UpdateTitle(); };
 
 			var file = new ToolStripMenuItem("&File");
-			file.DropDownItems.Add(new ToolStripMenuItem("&Open...", null, _Open_Click, Keys.Control | Keys.O));
-			file.DropDownItems.Add(new ToolStripMenuItem("&Save", null, _Save_Click, Keys.Control | Keys.S));
+			file.DropDownItems.Add(new ToolStripMenuItem("&Open...", null, _Open_Click) { ShortcutKeys = Keys.Control | Keys.O });
+			file.DropDownItems.Add(new ToolStripMenuItem("&Save", null, _Save_Click) { ShortcutKeys = Keys.Control | Keys.S });
 			file.DropDownItems.Add("Save &as...", null, _SaveAs_Click);
 			file.DropDownItems.Add(new ToolStripSeparator());
 			file.DropDownItems.Add("&Export untranslated...", null, _Export_Click);

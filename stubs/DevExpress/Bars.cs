@@ -311,6 +311,8 @@ namespace DevExpress.XtraBars
 			ToolStripItem t = link.Item;
 			t.Enabled = Enabled;
 			t.Available = Visibility != BarItemVisibility.Never && link.Info.Visible;
+			// Mono leaves the control of a host that is not available on the strip.
+			((ToolStripControlHost)t).Control.Visible = t.Available;
 			if (link.Separator != null) link.Separator.Available = t.Available;
 			t.ToolTipText = SuperTip != null ? SuperTip.ToText() : Caption;
 			if ((link.Info.UserDefines & BarLinkUserDefines.Width) != 0 && link.Info.Width > 0) _SetWidth(t, link.Info.Width);

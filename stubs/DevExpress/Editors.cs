@@ -5,6 +5,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
@@ -115,6 +116,8 @@ namespace DevExpress.XtraEditors
 		public LabelControl()
 		{
 			AutoSize = true;
+			// Drawn on the parent's background, as over a form's picture.
+			BackColor = Color.Transparent;
 			Appearance = new AppearanceObject();
 			Appearance.Changed += (s, e) => _ApplyAppearance();
 		}
@@ -357,6 +360,28 @@ namespace DevExpress.XtraEditors
 		}
 
 		public RepositoryItemComboBox Properties { get; private set; }
+
+		/// <summary>The text as given. A ComboBox takes an item that matches it without case instead;
+		/// here an item is taken only where it matches as CaseSensitiveSearch asks.</summary>
+		public override string Text
+		{
+			get { return base.Text; }
+			set
+			{
+				StringComparison comparison = Properties.CaseSensitiveSearch ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+				if (value == null || DropDownStyle == ComboBoxStyle.DropDownList || Items.Cast<object>().Any(i => string.Equals(GetItemText(i), value, comparison)))
+				{
+					base.Text = value;
+					return;
+				}
+				object[] items = Items.Cast<object>().ToArray();
+				BeginUpdate();
+				Items.Clear();
+				base.Text = value;
+				Items.AddRange(items);
+				EndUpdate();
+			}
+		}
 
 		void _SyncItems()
 		{

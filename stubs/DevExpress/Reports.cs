@@ -196,10 +196,29 @@ namespace DevExpress.XtraReports.UI
 			PrintDocument document = new PrintDocument { DocumentName = PrintingSystem.Document.Name ?? "" };
 			if (!string.IsNullOrEmpty(PrinterName)) document.PrinterSettings.PrinterName = PrinterName;
 			document.DefaultPageSettings.Landscape = Landscape;
+			// The printer's paper of the report's size, as the preview shows it.
+			Size paper = Landscape ? new Size(PageSize.Height, PageSize.Width) : PageSize;
+			PaperSize size = document.PrinterSettings.PaperSizes.Cast<PaperSize>().FirstOrDefault(p => Math.Abs(p.Width - paper.Width) <= 1 && Math.Abs(p.Height - paper.Height) <= 1);
+			if (size != null) document.DefaultPageSettings.PaperSize = size;
 			document.DefaultPageSettings.Margins = new Margins((int)Margins.Left, (int)Margins.Right, (int)Margins.Top, (int)Margins.Bottom);
 			int block = 0, offset = 0;
 			document.BeginPrint += (s, e) => { block = 0; offset = 0; };
-			document.PrintPage += (s, e) => e.HasMorePages = RenderPage(e.Graphics, e.MarginBounds, ref block, ref offset);
+			document.PrintPage += (s, e) =>
+			{
+				// Mono's printer surface places and sizes text in points whatever the page unit. At
+				// 0.72 point a unit the page is drawn in hundredths of an inch, as MarginBounds and
+				// the preview are. (The same Graphics serves every page.) Its line spacing differs,
+				// so the text is measured as the preview measures it, on a 100 dpi image.
+				e.Graphics.PageUnit = GraphicsUnit.Point;
+				e.Graphics.ResetTransform();
+				e.Graphics.ScaleTransform(0.72f, 0.72f);
+				using (Bitmap image = new Bitmap(1, 1))
+				{
+					image.SetResolution(100f, 100f);
+					using (Graphics measure = Graphics.FromImage(image))
+						e.HasMorePages = RenderPage(e.Graphics, measure, e.MarginBounds, ref block, ref offset);
+				}
+			};
 			return document;
 		}
 
@@ -219,16 +238,17 @@ namespace DevExpress.XtraReports.UI
 				using (Graphics g = Graphics.FromImage(page))
 				{
 					g.Clear(Color.White);
-					more = RenderPage(g, area, ref block, ref offset);
+					more = RenderPage(g, g, area, ref block, ref offset);
 				}
 				pages.Add(page);
 			}
 			return pages;
 		}
 
-		/// <summary>Draws one page from (block, offset) on and moves them on; true while text is left.
-		/// A record printed with its page break visible ends its page.</summary>
-		bool RenderPage(Graphics g, RectangleF area, ref int block, ref int offset)
+		/// <summary>Draws one page from (block, offset) on, laid out as measured on measure, and moves
+		/// them on; true while text is left. A record printed with its page break visible ends its
+		/// page.</summary>
+		bool RenderPage(Graphics g, Graphics measure, RectangleF area, ref int block, ref int offset)
 		{
 			float top = area.Top;
 			while (block < _blocks.Count)
@@ -238,12 +258,12 @@ namespace DevExpress.XtraReports.UI
 				Font font = b.Font ?? SystemFonts.DefaultFont;
 				SizeF room = new SizeF(area.Width, area.Bottom - top);
 				int chars, lines;
-				g.MeasureString(rest, font, room, StringFormat.GenericTypographic, out chars, out lines);
+				measure.MeasureString(rest, font, room, StringFormat.GenericTypographic, out chars, out lines);
 				if (chars == 0 && rest.Length > 0 && top > area.Top) break;
 				chars = Math.Max(chars, Math.Min(1, rest.Length));
 				string part = rest.Substring(0, chars);
 				g.DrawString(part, font, Brushes.Black, new RectangleF(area.Left, top, area.Width, room.Height), StringFormat.GenericTypographic);
-				top += g.MeasureString(part, font, (int)area.Width, StringFormat.GenericTypographic).Height;
+				top += measure.MeasureString(part, font, (int)area.Width, StringFormat.GenericTypographic).Height;
 				offset += chars;
 				if (offset < b.Text.Length) break;
 				block++;

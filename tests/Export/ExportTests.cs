@@ -162,6 +162,22 @@ namespace Zaltenor.Tests.Export
 			Assert.True(content.IndexOf(first) <= content.IndexOf(second));
 		}
 
+		[Fact]
+		public void Mbox_KeepsEightBitBodyBytes_WithoutByteOrderMark()
+		{
+			_mails.Clear();
+			var body = new TextPart("plain") { Text = "Sch\u00f6ne Gr\u00fc\u00dfe \u20ac 5 caf\u00e9." };
+			body.ContentTransferEncoding = ContentEncoding.EightBit;
+			_Add("u.eml", "Umlauts", body);
+
+			_Export("mbox");
+
+			byte[] bytes = System.IO.File.ReadAllBytes(Out("Export.mbox"));
+			Assert.Equal((byte)'F', bytes[0]);
+			byte[] expected = System.Text.Encoding.UTF8.GetBytes("Sch\u00f6ne Gr\u00fc\u00dfe \u20ac 5 caf\u00e9.");
+			Assert.Contains(System.Text.Encoding.GetEncoding(28591).GetString(expected), System.Text.Encoding.GetEncoding(28591).GetString(bytes));
+		}
+
 		[Theory]
 		[InlineData("txt", "InSameFolder", "False", "a.txt|b.txt|notes.txt")]
 		[InlineData("txt", "InSubFolder", "False", "a.attachments/notes.txt|a.txt|b.txt")]

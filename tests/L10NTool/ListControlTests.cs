@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using L10NTool;
 using Xunit;
 
@@ -35,6 +36,20 @@ namespace Zaltenor.Tests.L10NTool
 			todo.Load(File("todo.lng"));
 			Assert.Equal(new[] { "B", "C" }, todo.Dictionary.Keys);
 			Assert.Equal("Cherry", todo.Dictionary["C"]);
+		}
+
+		[Fact]
+		public void ShowTranslatedOff_ListsOnlyUntranslatedRows()
+		{
+			var list = new ListControl();
+			list.LoadLoc(WriteLang("en.lng", "A:Apple", "B:Banana", "C:Cherry"), WriteLang("de.lng", "A:Apfel"));
+			var view = (System.Windows.Forms.ListView)list.Controls["listView1"];
+
+			list.ShowTranslated = false;
+			Assert.Equal(new[] { "B", "C" }, view.Items.Cast<System.Windows.Forms.ListViewItem>().Select(i => i.Text));
+
+			list.ShowTranslated = true;
+			Assert.Equal(3, view.Items.Count);
 		}
 
 		[Fact]

@@ -52,7 +52,7 @@ namespace Zaltenor.Export.Exporters
 
 		public override IExportData ProcessItem(MailItem item)
 		{
-			Encoding encoding = Encoding.Default;
+			Encoding encoding = Encoding.GetEncoding(1252);
 
 			// Separator line that starts each message: "From ", the sender address and the UTC
 			// submit time.
@@ -70,7 +70,7 @@ namespace Zaltenor.Export.Exporters
 				using (Stream fd = new FileStream(tmp, FileMode.Open))
 				{
 					// The message is read as code page 1252 and written back with the writer's
-					// encoding, Encoding.Default.
+					// encoding, the same code page, so each byte goes out as it came in.
 					using (StreamReader rd = new StreamReader(fd, Encoding.GetEncoding(1252)))
 					{
 						while(!rd.EndOfStream)

@@ -1100,8 +1100,8 @@ namespace Zaltenor.MV.Forms
 
             string[] formats = e.Data.GetFormats();
 
-            // Header, link and file drops all get the Link effect. Anything else is refused with
-            // None.
+            // Header, link and file drops get the Link effect, or Copy where the source does not
+            // allow Link. Anything else is refused with None.
             if (Array.IndexOf(formats, DragAndDrop.HeaderDropFormat) >= 0)
             {
                 effect = DragDropEffects.Link;
@@ -1115,6 +1115,8 @@ namespace Zaltenor.MV.Forms
                 effect = DragDropEffects.Link;
             }
 
+            if (effect == DragDropEffects.Link && (e.AllowedEffect & DragDropEffects.Link) == 0)
+                effect = DragDropEffects.Copy;
             e.Effect = effect;
         }
 

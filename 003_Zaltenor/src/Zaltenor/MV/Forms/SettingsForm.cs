@@ -89,7 +89,6 @@ namespace Zaltenor.MV.Forms
             catch (FormatException exc)
             {
                 NotifyBox.ShowError(exc.Message);
-                this.DialogResult = DialogResult.None;
                 return;
             }
 
@@ -110,6 +109,7 @@ namespace Zaltenor.MV.Forms
             if (languageChanged)
                 LocalizerContext.LoadLanguage(settings.Language);
             AppContext.SettingsChangedNotify();
+            this.DialogResult = DialogResult.OK;
         }
 
         private void InitializeComponent()
@@ -135,7 +135,6 @@ namespace Zaltenor.MV.Forms
             this._exportTimeout.Maximum = 3600;
             this._exportThreads.Minimum = 1;
             this._exportThreads.Maximum = 16;
-            this._ok.DialogResult = DialogResult.OK;
             this._ok.Anchor = AnchorStyles.Right;
             this._ok.Click += new EventHandler(this._Ok_Click);
             this._cancel.DialogResult = DialogResult.Cancel;
