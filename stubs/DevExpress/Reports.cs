@@ -132,6 +132,9 @@ namespace DevExpress.XtraReports.UI
 	public class XtraReport : Component, ISupportInitialize
 	{
 		readonly List<ReportBlock> _blocks = new List<ReportBlock>();
+		// GenericTypographic's flags, in a format of its own: on Mono GenericTypographic is one shared
+		// object, and Mono's DateTimePicker sets NoWrap on it for the whole process.
+		static readonly StringFormat _layout = new StringFormat(StringFormatFlags.FitBlackBox | StringFormatFlags.LineLimit | StringFormatFlags.NoClip) { Trimming = StringTrimming.None };
 
 		public XtraReport()
 		{
@@ -258,12 +261,12 @@ namespace DevExpress.XtraReports.UI
 				Font font = b.Font ?? SystemFonts.DefaultFont;
 				SizeF room = new SizeF(area.Width, area.Bottom - top);
 				int chars, lines;
-				measure.MeasureString(rest, font, room, StringFormat.GenericTypographic, out chars, out lines);
+				measure.MeasureString(rest, font, room, _layout, out chars, out lines);
 				if (chars == 0 && rest.Length > 0 && top > area.Top) break;
 				chars = Math.Max(chars, Math.Min(1, rest.Length));
 				string part = rest.Substring(0, chars);
-				g.DrawString(part, font, Brushes.Black, new RectangleF(area.Left, top, area.Width, room.Height), StringFormat.GenericTypographic);
-				top += measure.MeasureString(part, font, (int)area.Width, StringFormat.GenericTypographic).Height;
+				g.DrawString(part, font, Brushes.Black, new RectangleF(area.Left, top, area.Width, room.Height), _layout);
+				top += measure.MeasureString(part, font, (int)area.Width, _layout).Height;
 				offset += chars;
 				if (offset < b.Text.Length) break;
 				block++;

@@ -130,6 +130,32 @@ namespace Zaltenor.Tests.Viewer
 		}
 
 		[Fact]
+		public void PrintPages_AfterADateEditWasShown_StillWrapALongParagraph()
+		{
+			Zaltenor.MV.AppContext.InitSettings();
+			// The Search dialog's DateEdit: Mono's DateTimePicker changes shared string formats as it paints.
+			using (var form = new Form())
+			{
+				form.Controls.Add(new DevExpress.XtraEditors.DateEdit());
+				form.Show();
+				form.Refresh();
+				Application.DoEvents();
+			}
+			string path = WriteEml("long.eml", "Long line", string.Join(" ", Enumerable.Range(1, 65).Select(i => "word" + i)), new DateTime(2024, 3, 5, 10, 30, 0));
+
+			var manager = new PrintingManager("yyyy-MM-dd HH:mm", true);
+			manager.Begin();
+			var folder = MailReaderManager.Instance.GetFolder(path, "/");
+			using (IMailItem mail = new MailItem(new MailHeader(MailReaderManager.Instance.ReadMessages(path, folder, false, true).Single(), path)))
+				manager.AddMail(mail);
+			manager.End();
+
+			var pages = (System.Collections.Generic.List<System.Drawing.Bitmap>)typeof(DevExpress.XtraReports.UI.XtraReport)
+				.GetMethod("RenderPages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(manager, null);
+			Assert.Single(pages);
+		}
+
+		[Fact]
 		public void RemoveLanguage_ClearsTheLanguageSetting()
 		{
 			Zaltenor.MV.AppContext.InitSettings();
