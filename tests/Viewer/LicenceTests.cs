@@ -68,17 +68,20 @@ namespace Zaltenor.Tests.Viewer
 			try
 			{
 				Context.MainForm = form;
-				Zaltenor.MV.Updater.CheckNow();
-				Zaltenor.MV.Updater.Run();
-				Zaltenor.MV.Updater.Configure();
 				var expected = new[] { "/checknow", "/configure " + form.Handle, "/silent" };
 
+				// One updater at a time: on Mono two appending processes can write over each other's line.
 				string[] lines = new string[0];
-				for (int i = 0; i < 300 && lines.Length < expected.Length; i++, Thread.Sleep(100))
+				foreach (System.Action start in new System.Action[] { Zaltenor.MV.Updater.CheckNow, Zaltenor.MV.Updater.Run, Zaltenor.MV.Updater.Configure })
 				{
-					// Complete lines only: an updater may still be writing its own.
-					string text = System.IO.File.Exists(log) ? System.IO.File.ReadAllText(log) : "";
-					lines = text.Substring(0, text.LastIndexOf('\n') + 1).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+					int count = lines.Length + 1;
+					start();
+					for (int i = 0; i < 300 && lines.Length < count; i++, Thread.Sleep(100))
+					{
+						// Complete lines only: an updater may still be writing its own.
+						string text = System.IO.File.Exists(log) ? System.IO.File.ReadAllText(log) : "";
+						lines = text.Substring(0, text.LastIndexOf('\n') + 1).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+					}
 				}
 				Assert.Equal(expected, lines.OrderBy(l => l, StringComparer.Ordinal));
 			}
