@@ -155,8 +155,9 @@ namespace Zaltenor.Export
 			}
 
 			/// <summary>
-			/// Digits and capital letters roll over with a carry to the left, and other characters
-			/// are skipped, e.g. "009" gives "010" and "A9Z" gives "B0A". Full overflow wraps
+			/// Digits and letters (each letter within its case) roll over with a carry to the left,
+			/// and other characters are skipped, e.g. "009" gives "010", "A9Z" gives "B0A" and "az"
+			/// gives "ba". Full overflow wraps
 			/// without growing, e.g. "99" gives "00". Null or empty input is returned unchanged.
 			/// </summary>
 			public static string IncrementString(string value)
@@ -176,8 +177,9 @@ namespace Zaltenor.Export
 						}
 						else if (char.IsLetter(arr[i]))
 						{
+							bool lower = char.IsLower(arr[i]);
 							arr[i]++;
-							if (char.IsLower(arr[i]))
+							if (lower)
 							{
 								if (arr[i] <= 'z')
 									break;

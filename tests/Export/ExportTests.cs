@@ -205,6 +205,19 @@ namespace Zaltenor.Tests.Export
 			}
 		}
 
+		[Fact]
+		public void ConvertedAttachment_ThatCannotBeRead_FailsItsMail()
+		{
+			_mails.Clear();
+			var builder = new BodyBuilder { TextBody = "Body of mail C" };
+			builder.Attachments.Add("broken.pdf", System.Text.Encoding.ASCII.GetBytes("not a PDF"));
+			_Add("c.eml", "Mail C", builder.ToMessageBody());
+
+			List<string> progress = _Export("pdf-single", "Attachments", "ConvertInclude");
+
+			Assert.StartsWith("1/1 Failed \"Mail C\": Unable to save the attachments", progress[0]);
+		}
+
 		[Theory]
 		[InlineData("Subject", "", "Mail A.txt|Mail B.txt")]
 		[InlineData("Custom", "<Increment Modifier=\"01\">_<From Modifier=\"Email\">", "01_ann@example.com.txt|02_ann@example.com.txt")]

@@ -33,10 +33,11 @@ namespace Zaltenor.Export.Exporters
 						IConvData gendat = con.Convert(ConvData.CreateFromFile(file_path));
 
 						// A result left in a file is moved into a fresh temp folder owned by the
-						// returned data.
+						// returned data; the emptied result is disposed with its own folder.
 						if ( (gendat.Status & ConvertStatus.NeedsFileName) != 0 )
 						{
-							return new FileHolderExportData(gendat.FileName, true);
+							using (gendat)
+								return new FileHolderExportData(gendat.FileName, true);
 						}
 						else
 						{

@@ -7,10 +7,13 @@ namespace Zaltenor.Export.PickControls
 	internal class PictureBox : System.Windows.Forms.PictureBox
 	{
 		/// <summary>
-		/// Draws the image at its natural size from the top-left, with white made transparent.
+		/// Draws the image at its natural size from the top-left, with white made transparent;
+		/// without an image nothing is drawn.
 		/// </summary>
 		protected override void OnPaint(PaintEventArgs pe)
 		{
+			if (this.Image == null)
+				return;
 			ImageAttributes imageAttr = new ImageAttributes();
 			imageAttr.SetColorKey(Color.White, Color.White);
 
@@ -20,6 +23,7 @@ namespace Zaltenor.Export.PickControls
 				0, 0, this.Image.Width, this.Image.Height, // source rectangle
 				GraphicsUnit.Pixel,
 				imageAttr);
+			imageAttr.Dispose();
 		}
 	}
 }

@@ -164,8 +164,9 @@ namespace Zaltenor.Export.Repositories
 								}
 							}
 						}
-						catch (Exception)
+						catch (Exception e)
 						{
+							throw new ExportItemException(Localizer.Pdf_ErrorSavingAttachment, e);
 						}
 					}
 				}
@@ -260,6 +261,7 @@ namespace Zaltenor.Export.Repositories
 				catch
 				{
 					this._accumulatorTmpDir = null;
+					throw;
 				}
 			}
 		}
