@@ -189,7 +189,7 @@ namespace DevExpress.XtraEditors
 
 		internal virtual RepositoryItemTextEdit CreateProperties() { return new RepositoryItemTextEdit(); }
 
-		internal virtual void ApplyProperties() { ReadOnly = _properties.ReadOnly; }
+		internal virtual void ApplyProperties() { ReadOnly = _properties.ReadOnly; PasswordChar = _properties.PasswordChar; }
 
 		protected override void OnTextChanged(EventArgs e)
 		{
@@ -548,8 +548,10 @@ namespace DevExpress.XtraEditors.Repository
 	public class RepositoryItemTextEdit : RepositoryItem
 	{
 		bool _readOnly;
+		char _passwordChar;
 
 		public bool ReadOnly { get { return _readOnly; } set { _readOnly = value; OnChanged(); } }
+		public char PasswordChar { get { return _passwordChar; } set { _passwordChar = value; OnChanged(); } }
 		public string NullText { get; set; }
 	}
 

@@ -68,6 +68,12 @@ namespace Zaltenor.Tests.Viewer
 			Assert.Equal(2, files.Length);
 			Assert.Contains(files, f => System.IO.File.ReadAllText(f).Contains("Body of Mail A"));
 			Assert.Contains(files, f => System.IO.File.ReadAllText(f).Contains("Body of Mail B"));
+
+			// An export whose output folder cannot be made says so.
+			System.IO.File.WriteAllText(File("bad.xml"), "<ExportProfiles><Profile Name=\"one\" Method=\"Pdf\" AllInOne=\"True\" Store=\"Folder\">" +
+				"<Store RootFolder=\"" + a + "/sub\" SingleFileName=\"Export.pdf\" /></Profile></ExportProfiles>");
+			_Run(out output, "-e", "one", a, "-x", File("bad.xml"));
+			Assert.Contains("[Error]", output);
 		}
 
 		[Fact]

@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
+using Zaltenor.MessageViewer.GUI;
 using Zaltenor.MessageViewer.License;
 using Zaltenor.MV;
 using Zaltenor.MV.Actions;
@@ -51,6 +53,26 @@ namespace Zaltenor.Tests.Viewer
 			Assert.Equal(string.Empty, LicManager.PcKey);
 			using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\" + Path.Combine(Company, Product)))
 				Assert.Null(key?.GetValue("LicenseKey"));
+		}
+
+		[Fact]
+		public void ProxyDialog_MasksThePassword_AndKeepsWhatWasTypedWhenActivatedAgain()
+		{
+			new FakeViewer().Install();
+			Zaltenor.MV.AppContext.Settings.ActivationProxyHost = "proxy.example.com";
+			MethodInfo activate = typeof(Form).GetMethod("OnActivated", BindingFlags.NonPublic | BindingFlags.Instance);
+			using (var dialog = new SetupProxyDialog())
+			{
+				activate.Invoke(dialog, new object[] { EventArgs.Empty });
+				Assert.Equal("proxy.example.com", dialog.textEditProxyServer.Text);
+				dialog.textEditProxyServer.Text = "other.example.com";
+
+				// The user comes back to the dialog from another window.
+				activate.Invoke(dialog, new object[] { EventArgs.Empty });
+
+				Assert.Equal("other.example.com", dialog.textEditProxyServer.Text);
+				Assert.NotEqual('\0', dialog.textEditProxyPassword.PasswordChar);
+			}
 		}
 	}
 

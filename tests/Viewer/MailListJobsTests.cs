@@ -31,6 +31,8 @@ namespace Zaltenor.Tests.Viewer
 		[Theory]
 		[InlineData("invoice", Text, null, new[] { "Invoice 42", "Payment" }, 0)]
 		[InlineData("Invoice", Text | SearchOptions.RegEx | SearchOptions.MatchCase, null, new[] { "Invoice 42" }, 0)]
+		// Without a regular expression the mask is plain text: "|" is no alternation.
+		[InlineData("invoice|lunch", Text, null, new string[0], 0)]
 		// A set Include bit is an unticked box: EML files, or containers (the MBOX and the PST), are left out.
 		[InlineData("invoice|first", Text | SearchOptions.RegEx | SearchOptions.IncludeEml, null, new[] { "First", "Payment" }, 0)]
 		[InlineData("invoice|first", Text | SearchOptions.RegEx | SearchOptions.IncludePst, null, new[] { "Invoice 42", "Payment" }, 0)]

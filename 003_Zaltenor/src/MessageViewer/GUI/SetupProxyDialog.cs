@@ -44,8 +44,8 @@ namespace MessageViewer.GUI
 
 				/// <summary>
 				/// Activated fires every time the dialog regains focus, not only when it is first
-				/// shown, so the fields are reloaded from the stored settings each time and any
-				/// unsaved edits are replaced.
+				/// shown, so the fields are loaded from the stored settings the first time only and
+				/// unsaved edits are kept.
 				/// </summary>
 				private void SetupProxyDialog_Activated(object sender, System.EventArgs e)
 				{
@@ -56,6 +56,7 @@ namespace MessageViewer.GUI
 					// Setting Checked raises CheckedChanged only when the value changes, so the
 					// handler is called directly to make the enabled state match.
 					checkEditUseProxy_CheckedChanged(this, null);
+					Activated -= SetupProxyDialog_Activated;
 				}
 
 				/// <summary>
@@ -178,6 +179,7 @@ namespace MessageViewer.GUI
 						// 
 						this.textEditProxyPassword.Location = new System.Drawing.Point(151, 117);
 						this.textEditProxyPassword.Name = "textEditProxyPassword";
+						this.textEditProxyPassword.Properties.PasswordChar = '*';
 						this.textEditProxyPassword.Size = new System.Drawing.Size(269, 20);
 						this.textEditProxyPassword.TabIndex = 3;
 						// 

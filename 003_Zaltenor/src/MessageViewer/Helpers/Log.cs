@@ -163,9 +163,11 @@ namespace Zaltenor.Toys
     public void Info(string message, Exception e)
     {
       // Nothing is formatted or sent when no handler is subscribed.
-      if (Log._logInformation != null)
+      // The handler is read once, so another thread's unsubscribe cannot empty it in between.
+      LogDelegate handler = Log._logInformation;
+      if (handler != null)
       {
-        Log._logInformation(MessageExceptionToString(message, e));
+        handler(MessageExceptionToString(message, e));
       }
     }
 
@@ -176,9 +178,11 @@ namespace Zaltenor.Toys
 
     public void Warning(string message, Exception e)
     {
-      if (Log._logWarning != null)
+      // The handler is read once, so another thread's unsubscribe cannot empty it in between.
+      LogDelegate handler = Log._logWarning;
+      if (handler != null)
       {
-        Log._logWarning(MessageExceptionToString(message, e));
+        handler(MessageExceptionToString(message, e));
       }
     }
 
@@ -189,9 +193,11 @@ namespace Zaltenor.Toys
 
     public void Error(string message, Exception e)
     {
-      if (Log._logError != null)
+      // The handler is read once, so another thread's unsubscribe cannot empty it in between.
+      LogDelegate handler = Log._logError;
+      if (handler != null)
       {
-        Log._logError(MessageExceptionToString(message, e));
+        handler(MessageExceptionToString(message, e));
       }
     }
 

@@ -103,7 +103,9 @@ namespace Zaltenor.MV
                 {
                     // If the root key is missing, OpenSubKey returns null and the call throws. The
                     // catch then turns that into -1.
-                    var sPaths = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(sRootKey).GetValueNames();
+                    RegistryKey rootKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(sRootKey);
+                    var sPaths = rootKey.GetValueNames();
+                    rootKey.Close();
                     bool bFound = false;
                     foreach (string sPath in sPaths)
                     {
@@ -128,6 +130,7 @@ namespace Zaltenor.MV
                                 // -1.
                                 if ((oVal != null) && (oVal is int))
                                     opt = (int)oVal;
+                                regKey.Close();
                             }
                         }
                     }
@@ -155,6 +158,7 @@ namespace Zaltenor.MV
                     {
                         object oVal = (int)opt;
                         regKey.SetValue("AutoUpdatePolicy", oVal, Microsoft.Win32.RegistryValueKind.DWord);
+                        regKey.Close();
                     }
                 }
             }

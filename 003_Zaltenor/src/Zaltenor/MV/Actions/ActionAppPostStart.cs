@@ -44,7 +44,7 @@ namespace Zaltenor.MV.Actions
                     new ActionOpenPaths(AppContext.CommandLine.CommValueList, mainForm.OpenFileFromWindowsHandler){ OpenFromCommandLine= true}.Run();
                 }
                 else if (!AppContext.Settings.LoadPSTAtStartUp &&
-                    Helper.GetFileTypeByExtension(AppContext.Settings.ExplorerStartFolder) == MailFileFormat.XMBGZIP)
+                    Helper.IsMailContainer(AppContext.Settings.ExplorerStartFolder))
                 {
                     // A container path resolves to its file path; otherwise the setting is used as
                     // is. Only its directory is kept.

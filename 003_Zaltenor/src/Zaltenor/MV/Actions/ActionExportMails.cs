@@ -93,7 +93,8 @@ namespace Zaltenor.MV.Actions
 			}
 			catch (Exception exc)
 			{
-				Toys.Tracer.TraceException(exc);
+				// The failure is printed, so the console run does not look like a finished export.
+				Toys.Tracer.TraceException(exc, true, Toys.ErrorLevel.Error);
 			}
 			finally
 			{

@@ -83,11 +83,10 @@ namespace Zaltenor.MV.Actions
 
             // finally check errors and show them to user
 
-            if (!string.IsNullOrEmpty(firstError) && !string.IsNullOrEmpty(secondError))
+            if (!string.IsNullOrEmpty(secondError))
             {
-                // An error is raised only when both attempts recorded a message. When Outlook is
-                // not the default client the first message stays empty, so a Simple MAPI failure
-                // alone is only traced.
+                // An error is raised when Simple MAPI, the last attempt, failed; the first message
+                // stays empty when Outlook is not the default client.
                 throw new ErrorException(
                         Localizer.Action_Forward_Error + Environment.NewLine +
                         "Redemption error: " + firstError + Environment.NewLine +

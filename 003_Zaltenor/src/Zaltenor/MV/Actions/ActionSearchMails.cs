@@ -143,9 +143,10 @@ namespace Zaltenor.MV.Actions
 
 			bool isExtended = prm.isAdvancedSearch && prm.isExtendedSearch;
 
-			// In extended mode the body is checked only if the header passed or was not searched.
-			// Otherwise the body is checked only when the header did not already match.
-			bool pass4 = (isExtended) ? (m && (!h || b)) : (!b && m);
+			// In extended mode, or in an advanced search without a general mask, both must match,
+			// so the body is checked only if the header passed or was not searched. Otherwise the
+			// body is checked only when the header did not already match.
+			bool pass4 = (isExtended || prm.isAdvancedSearch && prm.maskRegex == null) ? (m && (!h || b)) : (!b && m);
 			if (pass4)
 			{
 				try
@@ -426,6 +427,7 @@ namespace Zaltenor.MV.Actions
 							// is read.
 							System.Windows.Forms.Application.DoEvents();
 							txt = rtb.Text;
+							rtb.Dispose();
 						}
 					}
 					catch { }

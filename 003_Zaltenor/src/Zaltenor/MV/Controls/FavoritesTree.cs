@@ -560,7 +560,7 @@ namespace Zaltenor.MV.Controls
                                 {
                                     links.Add(header);
                                 }
-                            });
+                            }).Wait();
                         }
                         catch (Exception exc)
                         {
@@ -804,7 +804,8 @@ namespace Zaltenor.MV.Controls
         private void _TreeControl_EndEditing(object sender, EditNodeEventArgs e)
         {
             FavoriteItem item = e.Item as FavoriteItem;
-            if (!string.IsNullOrEmpty(e.Value) && e.Value != item.Name)
+            // Only favourites are renamed on disk; other nodes shown under them keep their names.
+            if (item != null && !string.IsNullOrEmpty(e.Value) && e.Value != item.Name)
             {
                 try
                 {

@@ -186,6 +186,8 @@ namespace Zaltenor.MV.Controls
         {
             webBrowser.Stop();
             _allow_cur_nav = true;
+            // Each document is new, so its context-menu and UI handlers are hooked again.
+            _initialized = false;
             webBrowser.DocumentText = html;
         }
 
@@ -194,8 +196,9 @@ namespace Zaltenor.MV.Controls
         #region Event handlers
 
         /// <summary>
-        /// The context-menu handler and UI handler are hooked only on the first completed load. The
-        /// drag-start handler is attached on every load, after DeployCompleted has been raised.
+        /// The context-menu handler and UI handler are hooked on the first completed load of each
+        /// deployed document. The drag-start handler is attached on every load, after
+        /// DeployCompleted has been raised.
         /// </summary>
         private void webBrowser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {

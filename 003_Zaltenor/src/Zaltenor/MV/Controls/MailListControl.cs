@@ -225,6 +225,7 @@ namespace Zaltenor.MV.Controls
 
 		protected override void Dispose(bool disposing)
 		{
+			AppContext.SettingsChanged -= _AppContext_SettingsChanged;
 			if (disposing && (components != null))
 			{
 				components.Dispose();

@@ -152,11 +152,11 @@ namespace Zaltenor.MV.Controls
         #endregion
 
         /// <summary>
-        /// The reply and forward actions run only when the current mail has a header.
+        /// The reply and forward actions run only when a mail with a header was deployed.
         /// </summary>
         private void tsbReply_Click(object sender, EventArgs e)
         {
-            if (this.mail.Header != null)
+            if (this.mail?.Header != null)
             {
                 new ActionReply(this.mail.Header, false).Run();
             }
@@ -164,7 +164,7 @@ namespace Zaltenor.MV.Controls
 
         private void tsbReplyAll_Click(object sender, EventArgs e)
         {
-            if (this.mail.Header != null)
+            if (this.mail?.Header != null)
             {
                 new ActionReply(this.mail.Header, true).Run();
             }
@@ -176,7 +176,7 @@ namespace Zaltenor.MV.Controls
         /// </summary>
         private void tsbForward_Click(object sender, EventArgs e)
         {
-            if (this.mail.Header != null)
+            if (this.mail?.Header != null)
             {
                 new ActionEditAndForward(this.mail.Header).Run();
             }
@@ -184,7 +184,7 @@ namespace Zaltenor.MV.Controls
 
         private void tsbEditAndForward_Click(object sender, EventArgs e)
         {
-            if (this.mail.Header != null)
+            if (this.mail?.Header != null)
             {
                 new ActionEditAndForward(this.mail.Header).Run();
             }

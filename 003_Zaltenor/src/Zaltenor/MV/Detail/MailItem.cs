@@ -322,9 +322,9 @@ namespace Zaltenor.MV.Detail
                 {
                     // Make sure target dir is exists.
                     string targetDir = IO.Path.GetDirectoryName(path);
-                    // GetDirectoryName gives an empty string for a bare file name, and Exists and
-                    // CreateDirectory treat that as an invalid path.
-                    if (!IO.Directory.Exists(targetDir))
+                    // GetDirectoryName gives an empty string for a bare file name, which stands for
+                    // the current directory and is not created.
+                    if (!string.IsNullOrEmpty(targetDir) && !IO.Directory.Exists(targetDir))
                     {
                         IO.Directory.CreateDirectory(targetDir);
                     }
@@ -591,8 +591,9 @@ namespace Zaltenor.MV.Detail
 
             // Find the referenced attachment.
             MailItem item = this;
-            // Matches src="cid:..." with either quote style and captures word characters only.
-            const string pattern = "src=(?:\"|')cid:([\\w\\d]+)(?:\"|')";
+            // Matches src="cid:..." with either quote style: group 1 is "cid:..." and group 2 the
+            // id, of word characters only.
+            const string pattern = "src=(?:\"|')(cid:([\\w\\d]+))(?:\"|')";
             MatchCollection mc =
             Regex.Matches(body, pattern,
              RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.CultureInvariant);

@@ -36,9 +36,12 @@ namespace Zaltenor.MV.Detail
         /// <returns></returns>
         public static bool IsFileAdded(string filePath)
         {
-            // Uses the same case-sensitive path match as AddPassword.
-            if (cachedPasswods.Where(x => x.Key == filePath).Count() > 0)
-                return true;
+            // Uses the same case-sensitive path match as AddPassword, under its lock.
+            lock (locker)
+            {
+                if (cachedPasswods.Where(x => x.Key == filePath).Count() > 0)
+                    return true;
+            }
             return false;
         }
 
@@ -51,9 +54,12 @@ namespace Zaltenor.MV.Detail
             string result = "";
             // AddPassword stores one entry per path, so this list holds at most one item. Returns
             // an empty string when the path is not cached.
-            var list = cachedPasswods.Where(x => x.Key == filePath).Distinct().ToList();
-            if (list != null && list.Count == 1)
-                result = list[0].Value;
+            lock (locker)
+            {
+                var list = cachedPasswods.Where(x => x.Key == filePath).Distinct().ToList();
+                if (list != null && list.Count == 1)
+                    result = list[0].Value;
+            }
             return result;
         }
     }

@@ -919,12 +919,16 @@ namespace Zaltenor.MV.Forms
                     // are.
                     if (registry == null || string.IsNullOrEmpty(registryState))
                     {
+                        if (registry != null)
+                            registry.Close();
                         registry = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(path,
                             Microsoft.Win32.RegistryKeyPermissionCheck.ReadSubTree);
 
                         if (registry != null)
                             registryState = (registry.GetValue(@"GUIFLAGS") ?? string.Empty).ToString();
                     }
+                    if (registry != null)
+                        registry.Close();
 
                     if (!string.IsNullOrEmpty(registryState))
                         flags = new List<string>(registryState.Split(new char[] { ',' }));
@@ -1830,6 +1834,13 @@ namespace Zaltenor.MV.Forms
             // longer current.
             if (sender != this.backgroundWorker)
                 return;
+
+            // A job that threw has no result to read: its error is told instead.
+            if (e.Error != null)
+            {
+                Tracer.TraceException(e.Error, true, ErrorLevel.Error);
+                return;
+            }
 
             if (e.Result is OpenFolderBase)
             {

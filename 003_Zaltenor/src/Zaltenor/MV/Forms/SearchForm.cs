@@ -306,12 +306,12 @@ namespace Zaltenor.MV.Forms
         }
 
         /// <summary>
-        /// History is newest first and capped at 10 entries. A text already in the list is neither
-        /// added nor moved, so an eleventh distinct search drops the oldest.
+        /// History is newest first and capped at 10 entries. An empty text, or one already in the
+        /// list, is neither added nor moved, so an eleventh distinct search drops the oldest.
         /// </summary>
         public void UpdateSearch(string newText)
         {
-            if (History.Properties.Items.Contains(newText))
+            if (string.IsNullOrEmpty(newText) || History.Properties.Items.Contains(newText))
                 return;
             History.Properties.Items.Insert(0, newText);
             while (History.Properties.Items.Count > 10)
@@ -429,6 +429,7 @@ namespace Zaltenor.MV.Forms
                 AppContext.Settings.LastOpenFolder = dlgFolder.SelectedPath;
                 Directory = dlgFolder.SelectedPath;
             }
+            dlgFolder.Dispose();
         }
 
         private void _SetOptions()
@@ -508,7 +509,7 @@ namespace Zaltenor.MV.Forms
         /// </summary>
         private string RegexpEscapeString(string mask)
         {
-            char[] specialChars = "^$[]{}.,\\?+*&:%<>".ToCharArray();
+            char[] specialChars = "^$[]{}().,\\?+*&:%<>|".ToCharArray();
 
             if (mask.IndexOfAny(specialChars) != -1)
             {

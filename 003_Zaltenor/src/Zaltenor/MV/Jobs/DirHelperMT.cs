@@ -81,7 +81,9 @@ namespace Zaltenor.MV.Jobs
 				lock (locker)
 				{
 					bool bMasked = false;
-					do
+					// Queued files are taken without waiting: a pulse given while the handler was
+					// busy is not kept.
+					while (files.Count == 0 && !finished && !bMasked)
 					{
 						// The wait runs in 100 ms slices, so a stop or the end of the scan is
 						// noticed even without a pulse.
@@ -90,7 +92,6 @@ namespace Zaltenor.MV.Jobs
 						if (!go)
 							return;
 					}
-					while (!finished && !bMasked);
 
 					if (files.Count > 0)
 						thePath = files.Dequeue();

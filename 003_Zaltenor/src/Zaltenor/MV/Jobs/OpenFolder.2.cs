@@ -114,9 +114,9 @@ namespace Zaltenor.MV.Jobs
                 // read all messages from file
                 var folder = MailReaderManager.Instance.GetFolder(fname, "/");
                 var messages = MailReaderManager.Instance.ReadMessages(fname, folder, false, true);
-                var item = new MessageMailItem( messages.Single(), fname);
                 if (messages.Any()) 
                 {
+                    var item = new MessageMailItem( messages.Single(), fname);
                     if (IsSearchEnabled)
                     {
                         bool result = ApplySearch(item.Header, item);
@@ -452,9 +452,9 @@ namespace Zaltenor.MV.Jobs
                 if (!HandleFile(path, act))
                     fileFound1--;
 
-                // For example, 5 of 20 files gives 25. The guard also keeps a fileCnt of 0 from
+                // For example, 5 of 20 files gives 25. The guard keeps a fileCnt of 0 from
                 // dividing.
-                int perc = fileCnt > fileFound1 ? fileFound1 * 100 / fileCnt : 0;
+                int perc = fileCnt > 0 ? fileFound1 * 100 / fileCnt : 0;
                 
                 if (DateTime.Now - lastProgressTimeSearch > new TimeSpan(0, 0, progressSeconds2))
                 {
@@ -485,7 +485,7 @@ namespace Zaltenor.MV.Jobs
                 headerList.Add(header);
             }
 
-            if (fileFound1 == 1 || fileFound1 % 10 != 0 || stopWatch.ElapsedMilliseconds >= EXCHANGE_TIMEOUT)
+            if (fileFound1 == 1 || fileFound1 % 10 == 0 || stopWatch.ElapsedMilliseconds >= EXCHANGE_TIMEOUT)
             {
                 stopWatch.Reset();
 

@@ -131,7 +131,7 @@ namespace Zaltenor.MV.Ribbon
 				st.Items.Add(title);
 				st.Items.Add(explain);
 
-				item.KeyTip = desc;
+				item.SuperTip = st;
 			}
 		}
 

@@ -146,7 +146,7 @@ namespace Zaltenor.MV.Ribbon
         {
             if (href == null) return;
 
-            var attachmentRegex = new Regex(@"attachment://(?<attachmentIndex>[0-9]*)");
+            var attachmentRegex = new Regex(@"attachment://(?<attachmentIndex>[0-9]+)");
             var attachmentMatch = attachmentRegex.Match(href);
 
             // Everything after "mailto:" is taken as the address, including any query part.

@@ -121,7 +121,7 @@ namespace Zaltenor.MV.Ribbon
 
             try
             {
-                _coreWebView2Environment = CoreWebView2Environment.CreateAsync(null, EdgeDataDir).Result;
+                _coreWebView2Environment = await CoreWebView2Environment.CreateAsync(null, EdgeDataDir);
 
                 await webView2.EnsureCoreWebView2Async(_coreWebView2Environment);
 
@@ -151,14 +151,14 @@ namespace Zaltenor.MV.Ribbon
 
         private static void CoreWebView2_NewWindowRequested(object sender, CoreWebView2NewWindowRequestedEventArgs e)
         {
-            // Only mailto links that ask for a new window are sent to the system. Other new-window
-            // requests keep the default behaviour.
+            // Only mailto links that ask for a new window are sent to the system. No request opens
+            // a window of its own, where a page would load outside the view's rules.
             var addressRegex = new Regex(@"^mailto:(?<address>.*)");
             var addressMatch = addressRegex.Match(e.Uri);
 
+            e.Handled = true;
             if(addressMatch.Success && IsExternalLink(e.Uri))
             {
-                e.Handled = true;
                 Zaltenor.Toys.ShellExecute.Open(e.Uri);
             }
         }

@@ -97,6 +97,7 @@ namespace Zaltenor.MV.Ribbon
         protected override void Dispose(bool disposing)
 		{
 			this.WebView2.Visible = false;
+			Zaltenor.Toys.LocalizerContext.EventUpdate -= new System.EventHandler(this.LocalizerContext_EventUpdate);
 
 			if(disposing && this.Components != null)
 			{

@@ -109,6 +109,7 @@ namespace Zaltenor.MessageViewer.GUI
             // 
             this.textEditProxyPassword.Location = new System.Drawing.Point(151, 117);
             this.textEditProxyPassword.Name = "textEditProxyPassword";
+            this.textEditProxyPassword.Properties.PasswordChar = '*';
             this.textEditProxyPassword.Size = new System.Drawing.Size(269, 20);
             this.textEditProxyPassword.TabIndex = 3;
             // 

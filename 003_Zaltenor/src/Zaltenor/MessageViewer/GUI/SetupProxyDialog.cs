@@ -35,8 +35,8 @@ namespace Zaltenor.MessageViewer.GUI
 		}
 
 		/// <summary>
-		/// Reloads the saved proxy settings every time the dialog is activated, so anything typed
-		/// but not saved is replaced by the stored values.
+		/// Loads the saved proxy settings when the dialog is first activated; coming back to it
+		/// later keeps what was typed.
 		/// </summary>
 		private void SetupProxyDialog_Activated(object sender, System.EventArgs e)
 		{
@@ -47,6 +47,7 @@ namespace Zaltenor.MessageViewer.GUI
 			// Called directly because setting Checked to its current value raises no event, and
 			// the text boxes must still match the check box.
 			checkEditUseProxy_CheckedChanged(this, null);
+			Activated -= SetupProxyDialog_Activated;
 		}
 
 		private void checkEditUseProxy_CheckedChanged(object sender, System.EventArgs e)
