@@ -1,5 +1,5 @@
 // Stands in for the interop types of the COM message viewer control (MVCOM) that the AxHost wrapper
-// in 002_AxMVCOM calls. There is no COM on Mono: these types only let the wrapper compile.
+// in AxMVCOM calls. There is no COM on Mono: these types only let the wrapper compile.
 namespace MVCOM
 {
 	/// <summary>

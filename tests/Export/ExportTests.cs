@@ -25,9 +25,9 @@ namespace Zaltenor.Tests.Export
 		{
 			// The shipped profiles file, found from the test's folder upwards.
 			string dir = AppDomain.CurrentDomain.BaseDirectory;
-			while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "003_Zaltenor/src/Zaltenor/MV/Data/ExportProfiles.xml")))
+			while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "Zaltenor/src/Zaltenor/MV/Data/ExportProfiles.xml")))
 				dir = System.IO.Path.GetDirectoryName(dir);
-			ExportManager.ConfigPath = System.IO.Path.Combine(dir, "003_Zaltenor/src/Zaltenor/MV/Data/ExportProfiles.xml");
+			ExportManager.ConfigPath = System.IO.Path.Combine(dir, "Zaltenor/src/Zaltenor/MV/Data/ExportProfiles.xml");
 
 			// a.eml: HTML body and one text attachment; b.eml: plain text.
 			var builder = new BodyBuilder { HtmlBody = "<html><body><p>Body of mail A</p></body></html>" };
