@@ -96,18 +96,18 @@ public class Localization
 	public void Save(string file)
 	{
 		FileStream fs = File.Open(file, FileMode.Create, FileAccess.Write);
-		StreamWriter sr = new StreamWriter(fs, Encoding.Unicode);
+		StreamWriter sw = new StreamWriter(fs, Encoding.Unicode);
 
 		try
 		{
 			foreach (KeyValuePair<string, string> pair in _dict)
 			{
-				sr.WriteLine(pair.Key + ":" + LocalizerContext.EscapeLine(pair.Value));
+				sw.WriteLine(pair.Key + ":" + LocalizerContext.EscapeLine(pair.Value));
 			}
 		}
 		finally
 		{
-			sr.Close();
+			sw.Close();
 		}
 
 		_filename = file;
