@@ -52,10 +52,10 @@ namespace Zaltenor.MessageViewer.GUI
 
 		private void checkEditUseProxy_CheckedChanged(object sender, System.EventArgs e)
 		{
-			bool flag = checkEditUseProxy.Checked;
-			textEditProxyServer.Enabled = flag;
-			textEditProxyUser.Enabled = flag;
-			textEditProxyPassword.Enabled = flag;
+			bool useProxy = checkEditUseProxy.Checked;
+			textEditProxyServer.Enabled = useProxy;
+			textEditProxyUser.Enabled = useProxy;
+			textEditProxyPassword.Enabled = useProxy;
 		}
 	}
 }

@@ -26,9 +26,9 @@ namespace Zaltenor.Toys
         do
         {
           comparand = temp;
-          LogDelegate value2 = (LogDelegate)Delegate.Combine(comparand, value);
+          LogDelegate updated = (LogDelegate)Delegate.Combine(comparand, value);
 
-          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logError, value2, comparand);
+          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logError, updated, comparand);
 
         } while (temp != comparand);
       }
@@ -41,9 +41,9 @@ namespace Zaltenor.Toys
         do
         {
           comparand = temp;
-          LogDelegate value2 = (LogDelegate)Delegate.Remove(comparand, value);
+          LogDelegate updated = (LogDelegate)Delegate.Remove(comparand, value);
 
-          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logError, value2, comparand);
+          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logError, updated, comparand);
 
         } while (temp != comparand);
       }
@@ -62,9 +62,9 @@ namespace Zaltenor.Toys
         do
         {
           comparand = temp;
-          LogDelegate value2 = (LogDelegate)Delegate.Combine(comparand, value);
+          LogDelegate updated = (LogDelegate)Delegate.Combine(comparand, value);
 
-          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logWarning, value2, comparand);
+          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logWarning, updated, comparand);
 
         } while (temp != comparand);
       }
@@ -75,9 +75,9 @@ namespace Zaltenor.Toys
         do
         {
           comparand = temp;
-          LogDelegate value2 = (LogDelegate)Delegate.Remove(comparand, value);
+          LogDelegate updated = (LogDelegate)Delegate.Remove(comparand, value);
 
-          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logWarning, value2, comparand);
+          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logWarning, updated, comparand);
 
         } while (temp != comparand);
       }
@@ -96,9 +96,9 @@ namespace Zaltenor.Toys
         do
         {
           comparand = temp;
-          LogDelegate value2 = (LogDelegate)Delegate.Combine(comparand, value);
+          LogDelegate updated = (LogDelegate)Delegate.Combine(comparand, value);
 
-          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logInformation, value2, comparand);
+          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logInformation, updated, comparand);
 
         } while (temp != comparand);
       }
@@ -109,9 +109,9 @@ namespace Zaltenor.Toys
         do
         {
           comparand = temp;
-          LogDelegate value2 = (LogDelegate)Delegate.Remove(comparand, value);
+          LogDelegate updated = (LogDelegate)Delegate.Remove(comparand, value);
 
-          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logInformation, value2, comparand);
+          temp = System.Threading.Interlocked.CompareExchange<LogDelegate>(ref _logInformation, updated, comparand);
 
         } while (temp != comparand);
       }
