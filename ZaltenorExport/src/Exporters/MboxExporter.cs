@@ -33,18 +33,18 @@ namespace Zaltenor.Export.Exporters
 				// assert directory existence
 				BaseExportData.EnsureDestinationDirectory(file);
 				
-				// create writer
-				this._CreateWriter(file);
+				// create file
+				this._CreateFile(file);
 				this.file_name = file;
 			}
 		}
 
-		private void _CreateWriter(string path)
+		private void _CreateFile(string path)
 		{
 			this.fstream_to = File.Create(path);
 		}
 
-		private void _CreateStream(Encoding encoding)
+		private void _CreateWriter(Encoding encoding)
 		{
 			if (this.fstream_to != null)
 				this.stream_writer = new StreamWriter(this.fstream_to, encoding);
@@ -58,7 +58,7 @@ namespace Zaltenor.Export.Exporters
 			// submit time.
 			string from_line = "From " + item.Header.From.Address + " " + item.Header.SubmitTimeUTC;
 			if (this.stream_writer == null)
-				this._CreateStream(encoding);
+				this._CreateWriter(encoding);
 			
 			if (this.stream_writer != null)
 			{
