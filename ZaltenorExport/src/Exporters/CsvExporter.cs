@@ -54,8 +54,7 @@ namespace Zaltenor.Export.Exporters
 			}
 			
 			// generate
-			MailItem eml = item;
-			MailHeader hdr = eml.Header;
+			MailHeader hdr = item.Header;
 			string subj = hdr.Subject;
 			string from = hdr.From != null ? hdr.From.ToString() : string.Empty;
 			string to = hdr.To != null ? hdr.To.ToString() : string.Empty;

@@ -12,7 +12,7 @@ namespace Zaltenor.Export.Exporters
 		public override IExportData ProcessItem(MailItem item)
 		{
 			string tmpdir = TempFolder.CreateFolder();
-			string tmppath = Path.Combine(tmpdir, Path.GetFileName("exported.eml"));
+			string tmppath = Path.Combine(tmpdir, "exported.eml");
 			item.SaveToEML(tmppath);
 			// The file already sits in its own temp folder, so it is not moved again.
 			return new FileHolderExportData(tmppath, false);

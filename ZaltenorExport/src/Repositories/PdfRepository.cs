@@ -70,13 +70,12 @@ namespace Zaltenor.Export.Repositories
 		{
 			if (Profile.AttachmentPolicy == ExportAttachmentAction.Embed)
 			{
-				string tmpDir = this._accumulatorTmpDir;
 				try
 				{
 					List<string> savedFiles = new List<string>();
 					// With Embed, attachments are only saved here and listed; they are embedded
 					// into the PDF once, in Finish.
-					this.SaveAttachmentsImpl(tmpDir, item, ref savedFiles);
+					this.SaveAttachmentsImpl(this._accumulatorTmpDir, item, ref savedFiles);
 					if (savedFiles.Count > 0 && this._accumulatorAttList != null)
 					{
 						this._accumulatorAttList.AddRange(savedFiles);
