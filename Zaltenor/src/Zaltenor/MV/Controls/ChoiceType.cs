@@ -12,5 +12,5 @@ namespace Zaltenor.MV.Controls
 		Invert = 2
 	}
 
-	delegate void HTMLViewerElementEventArgs(object sender, HtmlElement element);
+	delegate void HTMLViewerElementEventHandler(object sender, HtmlElement element);
 }

@@ -216,7 +216,7 @@ namespace Zaltenor.MV.Controls
                 // A drag started in this tree can also carry mail links, so the tree's own format
                 // is tested first. That makes a drag inside the tree a move rather than a new
                 // link.
-                if (dataObj.GetDataPresent(_dropFromat))
+                if (dataObj.GetDataPresent(_dropFormat))
                     res = DragDropEffects.Move;
                 else if (dataObj.GetDataPresent(DragAndDrop.LinkDropFormat))
                     res = DragDropEffects.Link;
@@ -231,9 +231,9 @@ namespace Zaltenor.MV.Controls
             DataObject dataObj = data as DataObject;
 
             treeControl1.TreeList.BeginUpdate();
-            if (dataObj.GetDataPresent(_dropFromat))
+            if (dataObj.GetDataPresent(_dropFormat))
             {
-                List<TreeListNode> nodes = dataObj.GetData(_dropFromat) as List<TreeListNode>;
+                List<TreeListNode> nodes = dataObj.GetData(_dropFormat) as List<TreeListNode>;
                 foreach (TreeListNode nd in nodes)
                     _MoveNode(nd, node);
                 // Moves can change several parents, so the whole tree is reloaded from the root.
@@ -509,7 +509,7 @@ namespace Zaltenor.MV.Controls
                 {
                     // This only checks that the path still exists. On an IOException the stale
                     // node is dropped from the tree and adds no links.
-                    FileAttributes attrs = File.GetAttributes(item.Path);
+                    File.GetAttributes(item.Path);
                 }
                 catch (IOException)
                 {
@@ -767,7 +767,7 @@ namespace Zaltenor.MV.Controls
 
                 // The node list travels in-process under the tree's own format and is read back in
                 // _DropTo for moves.
-                dobj.SetData(_dropFromat, selection);
+                dobj.SetData(_dropFormat, selection);
                 DoDragDrop(dobj, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link);
             }
         }
@@ -1074,6 +1074,6 @@ namespace Zaltenor.MV.Controls
         /// All favourites live as folders and shortcut files under this folder in the data folder.
         /// </summary>
         static string _favFolder = Path.Combine(Folders.DataFolder, "Favorites");
-        static string _dropFromat = "Zaltenor.MV.Favorites";
+        static string _dropFormat = "Zaltenor.MV.Favorites";
     }
 }

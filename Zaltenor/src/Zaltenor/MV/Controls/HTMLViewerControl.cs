@@ -43,7 +43,7 @@ namespace Zaltenor.MV.Controls
 
         public event EventHandler<WebBrowserNavigatingEventArgs> Navigating;
         public event EventHandler<HtmlElementEventArgs> ContextMenuShowing;
-        public event HTMLViewerElementEventArgs DragAndDropBegin;
+        public event HTMLViewerElementEventHandler DragAndDropBegin;
         public event EventHandler DeployCompleted;
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Zaltenor.MV.Controls
             // HTML Element Sounds on Navigation
             try
             {
-                int hr = CoInternetSetFeatureEnabled(FEATURE_DISABLE_NAVIGATION_SOUNDS, SET_FEATURE_ON_PROCESS, true);
+                CoInternetSetFeatureEnabled(FEATURE_DISABLE_NAVIGATION_SOUNDS, SET_FEATURE_ON_PROCESS, true);
             }
             catch
             {
@@ -90,15 +90,15 @@ namespace Zaltenor.MV.Controls
         {
             get 
             { 
-                bool init = true;
+                bool blank = true;
                 HtmlDocument doc = webBrowser.Document;
                 if (null != doc)
                 {
                     var body = webBrowser.Document.Body;
                     if (body != null && !string.IsNullOrEmpty(body.InnerText))
-                        init = false;
+                        blank = false;
                 }
-                return init;
+                return blank;
             }
         }
 
@@ -317,7 +317,7 @@ namespace Zaltenor.MV.Controls
         public InterfacesCustomHTML.HRESULT GetHostInfo(ref InterfacesCustomHTML.DOCHOSTUIINFO pInfo)
         {
             // Overwrites Flags whole, dropping any flags the browser had already set.
-            pInfo.Flags = 12;
+            pInfo.Flags = (uint)(InterfacesCustomHTML.DOCHOSTUIFLAG.DOCHOSTUIFLAG_NO3DBORDER | InterfacesCustomHTML.DOCHOSTUIFLAG.DOCHOSTUIFLAG_SCROLL_NO);
             return InterfacesCustomHTML.HRESULT.S_OK;
         }
 

@@ -89,32 +89,32 @@ namespace Zaltenor.MV.Controls
 
         int _WithdrawAttachment(string url)
         {
-            int rest = -1;
-            var rgxB = new Regex("attachment://(\\d+)");
-            var mtchB = rgxB.Match(url);
-            if (mtchB.Success)
+            int index = -1;
+            var rgx = new Regex("attachment://(\\d+)");
+            var mtch = rgx.Match(url);
+            if (mtch.Success)
             {
-                rest = int.Parse(mtchB.Groups[1].Value);
+                index = int.Parse(mtch.Groups[1].Value);
             }
-            return rest;
+            return index;
         }
 
         int _WithdrawAttachment(HtmlElement el)
         {
-            int rest = -1;
+            int index = -1;
 
             if (null != el)
             {
-                var rgxA = new Regex("href=\"(attachment://\\d+)\"");
-                string s0 = el.OuterHtml;
-                var mtchA = rgxA.Match(s0);
-                if (mtchA.Success)
+                var rgx = new Regex("href=\"(attachment://\\d+)\"");
+                string outerHtml = el.OuterHtml;
+                var mtch = rgx.Match(outerHtml);
+                if (mtch.Success)
                 {
-                    rest = _WithdrawAttachment(mtchA.Groups[1].Value);
+                    index = _WithdrawAttachment(mtch.Groups[1].Value);
                 }
             }
 
-            return rest;
+            return index;
         }
 
         int _DetermineAttIndexByPoint(System.Drawing.Point p)
@@ -128,22 +128,22 @@ namespace Zaltenor.MV.Controls
         /// </summary>
         string _DetermineAddressByPoint(System.Drawing.Point p)
         {
-            string rest = "";
+            string address = "";
 
             var el = htmlViewer.GetHtmlElementByPoint(p);
 
             if (null != el)
             {
-                var rgxA = new Regex("href=\"mailto:(.+)\"");
-                string s0 = el.OuterHtml;
-                var mtchA = rgxA.Match(s0);
-                if (mtchA.Success)
+                var rgx = new Regex("href=\"mailto:(.+)\"");
+                string outerHtml = el.OuterHtml;
+                var mtch = rgx.Match(outerHtml);
+                if (mtch.Success)
                 {
-                    rest = mtchA.Groups[1].Value;
+                    address = mtch.Groups[1].Value;
                 }
             }
 
-            return rest;
+            return address;
         }
 
         #endregion
@@ -164,9 +164,9 @@ namespace Zaltenor.MV.Controls
             {
                 // Cancel is reset only for mailto URLs, letting the browser pass them to the
                 // system mail handler. Every other URL keeps the viewer's decision.
-                var rgxC = new Regex("^mailto:.+");
-                var mtchC = rgxC.Match(e.Url.ToString());
-                if (mtchC.Success)
+                var rgx = new Regex("^mailto:.+");
+                var mtch = rgx.Match(e.Url.ToString());
+                if (mtch.Success)
                 {
                     e.Cancel = false;
                 }
@@ -218,10 +218,10 @@ namespace Zaltenor.MV.Controls
                 return;
             }
 
-            string p = _DetermineAddressByPoint(e.MousePosition);
-            if (!string.IsNullOrEmpty(p))
+            string address = _DetermineAddressByPoint(e.MousePosition);
+            if (!string.IsNullOrEmpty(address))
             {
-                contextMenuStrip2.Tag = p;
+                contextMenuStrip2.Tag = address;
                 contextMenuStrip2.Show(htmlViewer.WebBrowser, e.MousePosition);
             }
         }

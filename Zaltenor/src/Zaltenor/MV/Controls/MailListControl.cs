@@ -159,9 +159,9 @@ namespace Zaltenor.MV.Controls
 		{
 			if (_selectedItems.Count > 0)
 			{
-				foreach (int rowHandle in _selectedItems)
+				foreach (int mailId in _selectedItems)
 				{
-					MailHeader h = _infos.GetInfoById(rowHandle);
+					MailHeader h = _infos.GetInfoById(mailId);
 					if (h != null) headers.Add(h);
 				}
 			}
@@ -219,8 +219,8 @@ namespace Zaltenor.MV.Controls
 			if (submitTimeColumn != null) submitTimeColumn.DisplayFormat.FormatString = AppContext.Settings.DateFormat;
 			#endregion
 
-			long size = Headers.Count;
-			AppContext.Viewer.ViewerStatus.SetStatusInfoText(Localizer.Form_MailList_ReportItems + ": " + size.ToString(), false);
+			long count = Headers.Count;
+			AppContext.Viewer.ViewerStatus.SetStatusInfoText(Localizer.Form_MailList_ReportItems + ": " + count.ToString(), false);
 		}
 
 		protected override void Dispose(bool disposing)

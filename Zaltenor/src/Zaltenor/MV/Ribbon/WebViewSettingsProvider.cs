@@ -21,10 +21,8 @@ namespace Zaltenor.MV.Ribbon
 
         public static string GetProjectsDirectoryPath()
         {
-            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), 
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), 
                 "Zaltenor, LLC", "PSTViewer Pro");
-
-            return path;
         }
 
         /// <summary>
@@ -85,9 +83,7 @@ namespace Zaltenor.MV.Ribbon
 
         private static void CoreWebView2_WebResourceRequested(object sender, CoreWebView2WebResourceRequestedEventArgs e)
         {
-            var rname = "";
-
-            rname = "Zaltenor.MV.Resources.dialog-disable.png";
+            var rname = "Zaltenor.MV.Resources.dialog-disable.png";
 
             // The setting is read on each request, so changing it affects later loads without
             // registering the filter again.

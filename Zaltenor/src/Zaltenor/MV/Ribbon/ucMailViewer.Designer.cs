@@ -73,18 +73,18 @@ namespace Zaltenor.MV.Ribbon
             WebViewZoomChanged?.Invoke(this, WebView2.ZoomFactor);
         }
 
-        public void Zoom(double pvalue)
+        public void Zoom(double zoomFactor)
         {
             if (WebView2.InvokeRequired)
             {
                 WebView2.BeginInvoke(new System.Action(() =>
                 {
-                    WebView2.ZoomFactor = pvalue;
+                    WebView2.ZoomFactor = zoomFactor;
                 }));
             }
             else
             {
-                WebView2.ZoomFactor = pvalue;
+                WebView2.ZoomFactor = zoomFactor;
             }
         }
 
@@ -156,15 +156,15 @@ namespace Zaltenor.MV.Ribbon
 		{
 			this._mailItem = mail;
 
-			bool ptb = false;
-			string df = "MM/dd/yyyy hh:mm:ss tt";
-			string ffn = "";
+			bool usePlainText = false;
+			string dateFormat = "MM/dd/yyyy hh:mm:ss tt";
+			string fontFamilyName = "";
 			
-			ptb = AppContext.Settings.UsePlainTextBody;
-			df = AppContext.Settings.DateFormat;
-			ffn = AppContext.Settings.FontFamilyName;
+			usePlainText = AppContext.Settings.UsePlainTextBody;
+			dateFormat = AppContext.Settings.DateFormat;
+			fontFamilyName = AppContext.Settings.FontFamilyName;
 
-			string url = (mail == null ? "about:blank" : MailHTMLFormatter.FormatMessage(mail, ptb, df, ffn, true));
+			string url = (mail == null ? "about:blank" : MailHTMLFormatter.FormatMessage(mail, usePlainText, dateFormat, fontFamilyName, true));
 
 			if (WebView2.CoreWebView2 != null)
 			{

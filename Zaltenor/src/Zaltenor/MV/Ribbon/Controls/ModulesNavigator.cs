@@ -74,10 +74,10 @@ namespace Zaltenor.MV.Ribbon.Controls
 			// is shown.
 			if (firstShow)
 			{
-				ConstructorInfo modifoctor = groupTag.ModuleType.GetConstructor(Type.EmptyTypes);
-				if (modifoctor != null)
+				ConstructorInfo moduleConstructor = groupTag.ModuleType.GetConstructor(Type.EmptyTypes);
+				if (moduleConstructor != null)
 				{
-					groupTag.Module = modifoctor.Invoke(null) as BaseModule;
+					groupTag.Module = moduleConstructor.Invoke(null) as BaseModule;
 					groupTag.Module.InitModule(ribbon, moduleData);
 				}
 			}
