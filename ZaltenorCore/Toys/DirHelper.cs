@@ -69,7 +69,7 @@ namespace Zaltenor.Toys
 
 	/// <summary>
 	/// Collects the files under RootFolder (with FoldersWithSubfolders, of all subfolders too).
-	/// EnumetareStep comes for every entry found and can stop the run; a folder that cannot be read
+	/// EnumerateStep comes for every entry found and can stop the run; a folder that cannot be read
 	/// raises ExceptionHappened and is skipped.
 	/// </summary>
 	public class DirectoryEnumerator
@@ -81,7 +81,7 @@ namespace Zaltenor.Toys
 		/// <summary>The files of the last Enumerate, in scan order.</summary>
 		public System.Collections.Generic.List<string> Files { get; private set; } = new System.Collections.Generic.List<string>();
 
-		public event EventHandler<DirectoryEnumerateEventArgs> EnumetareStep;
+		public event EventHandler<DirectoryEnumerateEventArgs> EnumerateStep;
 
 		public event EventHandler<ExceptionEventArgs> ExceptionHappened;
 
@@ -108,7 +108,7 @@ namespace Zaltenor.Toys
 			foreach (FileSystemInfo entry in entries)
 			{
 				var step = new DirectoryEnumerateEventArgs();
-				EnumetareStep?.Invoke(this, step);
+				EnumerateStep?.Invoke(this, step);
 				if (step.Cancel)
 					return false;
 

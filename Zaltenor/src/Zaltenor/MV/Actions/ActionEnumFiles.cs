@@ -53,7 +53,7 @@ namespace Zaltenor.MV.Actions
         {
             // The handlers are detached in finally, so repeated runs do not add duplicate
             // subscriptions.
-            _enumerator.EnumetareStep += new EventHandler<DirectoryEnumerateEventArgs>(_Enumerator_EnumetareStep);
+            _enumerator.EnumerateStep += new EventHandler<DirectoryEnumerateEventArgs>(_Enumerator_EnumerateStep);
             _enumerator.ExceptionHappened += new EventHandler<ExceptionEventArgs>(_Enumerator_ExceptionHappened);
             try
             {
@@ -71,7 +71,7 @@ namespace Zaltenor.MV.Actions
             }
             finally
             {
-                _enumerator.EnumetareStep -= new EventHandler<DirectoryEnumerateEventArgs>(_Enumerator_EnumetareStep);
+                _enumerator.EnumerateStep -= new EventHandler<DirectoryEnumerateEventArgs>(_Enumerator_EnumerateStep);
                 _enumerator.ExceptionHappened -= new EventHandler<ExceptionEventArgs>(_Enumerator_ExceptionHappened);
             }
         }
@@ -82,7 +82,7 @@ namespace Zaltenor.MV.Actions
             NotifyBox.ShowError(e.Exception.Message);
         }
 
-        private void _Enumerator_EnumetareStep(object sender, DirectoryEnumerateEventArgs e)
+        private void _Enumerator_EnumerateStep(object sender, DirectoryEnumerateEventArgs e)
         {
             // A false progress report, meaning the user cancelled, stops the enumeration.
             e.Cancel = !ReportProgressIfNeeded();

@@ -102,47 +102,47 @@ namespace Zaltenor.MV.Actions
         private void _OpenPST(MailContainerPath path)
         {
             string[] paths = new string[] { path.ToString() };
-            ActionEnumMails op2 = new ActionEnumMails(paths, _to);
-            op2.Run();
+            ActionEnumMails enumMails = new ActionEnumMails(paths, _to);
+            enumMails.Run();
         }
 
         // ----------------------------------------------------------------------
 
         private void _OpenFolder(string path)
         {
-            ActionEnumFiles op1 = new ActionEnumFiles(path, _recursively);
+            ActionEnumFiles enumFiles = new ActionEnumFiles(path, _recursively);
             // The first open with start-up PST loading off skips PST files. Afterwards PST files
             // are enumerated when recursive, or when PSTs are not opened in the explorer tree.
             if(_firstEnumerate && !AppContext.Settings.LoadPSTAtStartUp)
             {
-                op1.EnumeratePST = false;
+                enumFiles.EnumeratePST = false;
             }
             else
             {
-                op1.EnumeratePST = _recursively || !AppContext.Settings.OpenPSTWithExplorerTree;
+                enumFiles.EnumeratePST = _recursively || !AppContext.Settings.OpenPSTWithExplorerTree;
             }
-            op1.Run();
+            enumFiles.Run();
             
             // A canceled file enumeration lists no messages.
-            if (!op1.Canceled)
+            if (!enumFiles.Canceled)
             {
                 // move file to show to front
-                if (!string.IsNullOrEmpty(ShowFile) && op1.Result.Count > 1)
+                if (!string.IsNullOrEmpty(ShowFile) && enumFiles.Result.Count > 1)
                 {
                     // This is a swap, not a shift: with results a, b, c and ShowFile c the order
                     // becomes c, b, a. Not found gives -1, and index 0 is already first, so both
                     // leave the order unchanged.
-                    int pos = op1.Result.FindIndex(s => s == ShowFile);
+                    int pos = enumFiles.Result.FindIndex(s => s == ShowFile);
                     if (pos > 0)
                     {
-                        string firstFile = op1.Result[0];
-                        op1.Result[0] = op1.Result[pos];
-                        op1.Result[pos] = firstFile;
+                        string firstFile = enumFiles.Result[0];
+                        enumFiles.Result[0] = enumFiles.Result[pos];
+                        enumFiles.Result[pos] = firstFile;
                     }
                 }
 
-                ActionEnumMails op2 = new ActionEnumMails(op1.Result, _to);
-                op2.Run();
+                ActionEnumMails enumMails = new ActionEnumMails(enumFiles.Result, _to);
+                enumMails.Run();
             }            
         }
     }

@@ -51,13 +51,13 @@ namespace Zaltenor.MV.Actions
 			{
 				// The settings value always overrides this default on the next line.
 				string _dateFormat = "MM/dd/yyyy hh:mm:ss tt";
-				bool _isRtf = true;
+				bool _showLocalTime = true;
 
 				_dateFormat = AppContext.Settings.DateFormat;
 
 				// Created once; later calls keep the date format of the first call even if the
 				// setting changes.
-				if (null == _manager) _manager = new Detail.PrintingManager(_dateFormat, _isRtf);
+				if (null == _manager) _manager = new Detail.PrintingManager(_dateFormat, _showLocalTime);
 				return _manager;
 			}
 		}

@@ -132,28 +132,27 @@ namespace Zaltenor.MV.Actions
 			// Header message date and the file types ticked in the dialog
 			if (!_CheckDate(header.SubmitTime) || !_CheckFormat(header.SourceFormat)) return false;
 
-			bool b = false, bf = false;
+			bool headerMatch = false, bodyMatch = false;
 
 			// Header fields
-			bool h = ((prm.options & MailDexLib.Actions.SearchOption.FindHeader) != 0);
+			bool searchHeader = ((prm.options & MailDexLib.Actions.SearchOption.FindHeader) != 0);
 			// Message body or transport header
-			bool m = ((prm.options & MailDexLib.Actions.SearchOption.FindMessage) != 0);
-			// b records a header match, and bf records a body match.
-			if (h) b = _CheckHeader(header, prm);
+			bool searchBody = ((prm.options & MailDexLib.Actions.SearchOption.FindMessage) != 0);
+			if (searchHeader) headerMatch = _CheckHeader(header, prm);
 
 			bool isExtended = prm.isAdvancedSearch && prm.isExtendedSearch;
 
 			// In extended mode, or in an advanced search without a general mask, both must match,
 			// so the body is checked only if the header passed or was not searched. Otherwise the
 			// body is checked only when the header did not already match.
-			bool pass4 = (isExtended || prm.isAdvancedSearch && prm.maskRegex == null) ? (m && (!h || b)) : (!b && m);
-			if (pass4)
+			bool checkBody = (isExtended || prm.isAdvancedSearch && prm.maskRegex == null) ? (searchBody && (!searchHeader || headerMatch)) : (!headerMatch && searchBody);
+			if (checkBody)
 			{
 				try
 				{
 					if (item != null)
 					{
-						bf = _CheckBody(item, prm);
+						bodyMatch = _CheckBody(item, prm);
 					}
 				}
 				catch (Exception exc)
@@ -166,12 +165,12 @@ namespace Zaltenor.MV.Actions
 			if (prm.maskRegex != null && !isExtended)
 			{
 				// In simple mask mode a match in either the header or the body is enough.
-				return (bf || b);
+				return (bodyMatch || headerMatch);
 			}
 
 			// Check selected 
-			if (h && !b) return false;
-			if (m && !bf) return false;
+			if (searchHeader && !headerMatch) return false;
+			if (searchBody && !bodyMatch) return false;
 
 			return true;
 		}

@@ -354,14 +354,14 @@ namespace Zaltenor.MV.Detail
             DateTime dt;
             try
             {
-                string[] pices = time.Split(' ');
+                string[] pieces = time.Split(' ');
                 dt = new DateTime(
-                    int.Parse(pices[2]),
-                    int.Parse(pices[1]),
-                    int.Parse(pices[0]),
-                    int.Parse(pices[3]),
-                    int.Parse(pices[4]),
-                    int.Parse(pices[5]));
+                    int.Parse(pieces[2]),
+                    int.Parse(pieces[1]),
+                    int.Parse(pieces[0]),
+                    int.Parse(pieces[3]),
+                    int.Parse(pieces[4]),
+                    int.Parse(pieces[5]));
                 dt = dt.ToLocalTime();
             }
             catch

@@ -80,14 +80,14 @@ namespace Zaltenor.MV.Jobs
 				string thePath = null;
 				lock (locker)
 				{
-					bool bMasked = false;
+					bool pulsed = false;
 					// Queued files are taken without waiting: a pulse given while the handler was
 					// busy is not kept.
-					while (files.Count == 0 && !finished && !bMasked)
+					while (files.Count == 0 && !finished && !pulsed)
 					{
 						// The wait runs in 100 ms slices, so a stop or the end of the scan is
 						// noticed even without a pulse.
-						bMasked = Monitor.Wait(locker, 100);
+						pulsed = Monitor.Wait(locker, 100);
 						// A stop during the wait returns at once, leaving queued files unhandled.
 						if (!go)
 							return;

@@ -26,7 +26,7 @@ namespace Zaltenor.MV.Jobs
         
         public override bool Run(BackgroundWorker bgw)
         {
-            bool flag = true;
+            bool result = true;
 
             // The stopwatch must exist before any header callback reads it.
             stopWatch = Stopwatch.StartNew();
@@ -52,7 +52,7 @@ namespace Zaltenor.MV.Jobs
                     continue;
 
                 FileAttributes attributes;
-                bool dirType = false;
+                bool isDirectory = false;
                 try
                 {
                     attributes = File.GetAttributes(path);
@@ -67,7 +67,7 @@ namespace Zaltenor.MV.Jobs
                             incomingFileImpl(FirstFile, new WIN32_FIND_DATAW());
                         }
 
-                        dirType = true;
+                        isDirectory = true;
                         dirScanner = new DirHelperMT();
 
                         if (!OpenFromAnotherApp)
@@ -84,10 +84,10 @@ namespace Zaltenor.MV.Jobs
                 {
                     Tracer.TraceException(ex, "OpenFolder.Run", true, ErrorLevel.Warning);
                     // Marks the run as failed but continues with the next path.
-                    flag = false;
+                    result = false;
                 }
 
-                if (!dirType && Helper.IsMailContainer(path))
+                if (!isDirectory && Helper.IsMailContainer(path))
                 {
                     HandleMailsST(new MailContainerPath(path, "\\", recursively_));
                 }
@@ -100,7 +100,7 @@ namespace Zaltenor.MV.Jobs
             }
             // From here on HandleMailsST returns false at once, because bgWorker is null.
             bgWorker = null;
-            return flag;
+            return result;
         }
     }
 }
