@@ -155,7 +155,7 @@ namespace Zaltenor.MV
             Context.Init(); // toys init
             Context.ConsoleMode = true;
 
-            Toys.Action.DefaultReportTimeout = TimeSpan.FromMilliseconds(1000);
+            Toys.Action.DefaultReportTimeout = TimeSpan.FromMilliseconds(Const.ActionReportInterval);
 
             // The source folder must be set before the localizers are registered and before
             // InitViewer loads a language.
@@ -255,7 +255,7 @@ namespace Zaltenor.MV
 
             Zaltenor.Forms.Context.Init();
             var mainForm = new Forms.MainForm();
-            ((Form)mainForm).Load += _MainForm_Load;
+            mainForm.Load += _MainForm_Load;
             _viewer = mainForm;
             _viewer.Init();
 

@@ -156,7 +156,7 @@ namespace Zaltenor.MV
                         regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(sKey, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
                     if (regKey != null)
                     {
-                        object oVal = (int)opt;
+                        object oVal = opt;
                         regKey.SetValue("AutoUpdatePolicy", oVal, Microsoft.Win32.RegistryValueKind.DWord);
                         regKey.Close();
                     }

@@ -79,7 +79,6 @@ namespace Zaltenor.MV.Actions
                 string path = Path.Combine(
                     TempFolder.CreateFolder(),
                     _GetAttachmentFileName(_index));
-                string ext = Path.GetExtension(path);
                  _mail.SaveAttachment(_index, path);
                 // Executables run only after the warning dialog.
                 if (ShellExecute.IsExecFileName(path))

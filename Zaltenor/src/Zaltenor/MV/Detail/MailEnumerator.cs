@@ -102,9 +102,7 @@ namespace Zaltenor.MV.Detail
             // time.
             this.ReleaseCurrent();
 
-            var m = einfo.MoveNext();
-            
-            return m;
+            return einfo.MoveNext();
         }
 
         public void Reset()

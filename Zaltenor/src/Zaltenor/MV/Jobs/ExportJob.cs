@@ -64,7 +64,6 @@ namespace Zaltenor.MV.Jobs
 			}
 			catch (Exception ex)
 			{
-				string theMessage = Localizer.Action_ExportMails_Name + " - Error";
 				Tracer.TraceException(ex, true, ErrorLevel.Error);
 				result = false;
 			}

@@ -70,11 +70,10 @@ namespace Zaltenor.MV.Jobs
 						bgWorker.ReportProgress(100, "");
 					}
 				}
-				catch (Exception eee)
+				catch (Exception ex)
 				{
-					string messageInfo = Localizer.Action_EnumMails_LoadErr + System.Environment.NewLine + path_;
 					// Errors are traced and make Run return false; nothing is rethrown.
-					Tracer.TraceException(eee, "OpenFolder.Run", true, ErrorLevel.Error);
+					Tracer.TraceException(ex, "OpenFolder.Run", true, ErrorLevel.Error);
 					result = false;
 				}
 

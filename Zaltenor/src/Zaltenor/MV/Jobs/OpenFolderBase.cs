@@ -43,7 +43,7 @@ namespace Zaltenor.MV.Jobs
 
         protected ManualResetEvent cancelEvent = new ManualResetEvent(false);
 
-        private int fileCnt, fileFound1;
+        private int fileCnt, filesFound;
         private int filteredCnt;
 
         private int foundMessages;
@@ -67,7 +67,7 @@ namespace Zaltenor.MV.Jobs
         /// there is at most one report per second.
         /// </summary>
         private const int progressSeconds = 1;
-        private const int progressSeconds2 = 1;
+        private const int searchProgressSeconds = 1;
 
         protected BackgroundWorker bgWorker;
 
@@ -231,7 +231,7 @@ namespace Zaltenor.MV.Jobs
                     if (headerCounter == 20)
                         stopWatch.Start();
 
-                    if (IsSearchEnabled && DateTime.Now - lastProgressTimeSearch > new TimeSpan(0, 0, progressSeconds2) && headerCounter % 20 == 0)
+                    if (IsSearchEnabled && DateTime.Now - lastProgressTimeSearch > new TimeSpan(0, 0, searchProgressSeconds) && headerCounter % 20 == 0)
                     {
                         bgWorker.ReportProgress(perc, GetProgressMessage(foundMessages, filteredCnt));
                         lastProgressTimeSearch = DateTime.Now;
@@ -326,28 +326,28 @@ namespace Zaltenor.MV.Jobs
         protected bool HandleMailsST(MailContainerPath cont_path)
         {
             Log.DebugFormat("Path: {0}", cont_path);
-            if (this.bgWorker == (BackgroundWorker)null)
+            if (this.bgWorker == null)
                 return false;
 
             if (this.bgWorker.CancellationPending)
                 return false;
             this.stopWatch.Reset();
-            this.bgWorker.ReportProgress(0, (object)Localizer.Action_EnumMails_Name);
+            this.bgWorker.ReportProgress(0, Localizer.Action_EnumMails_Name);
             Log.DebugFormat("After ReportProgress");
             this.headerCounter = 0;
             this.lastPerc = 0;
             this.foundMessages = 0;
             this.fCounter = 0;
-            bool flag1 = true;
+            bool result = true;
             try
             {
                 HeaderAction action = new HeaderAction(this.HeaderEncountered);
                 Log.DebugFormat("After handler declaration");
 
-                if (cont_path == (MailContainerPath)null) // сканирование папки
+                if (cont_path == null) // сканирование папки
                 {
                     this.TotalEmails = this.files.Count;
-                    Log.DebugFormat("Inside if (cont_path == null)  Cnt: {0}", (object)this.TotalEmails);
+                    Log.DebugFormat("Inside if (cont_path == null)  Cnt: {0}", this.TotalEmails);
                     if (this.TotalEmails == 0)
                         return true;
                     
@@ -389,13 +389,13 @@ namespace Zaltenor.MV.Jobs
                     }
                 }
                 // Reports 100 with empty text to close the pass, also after cancellation.
-                this.bgWorker.ReportProgress(100, (object)"");
+                this.bgWorker.ReportProgress(100, "");
             }
             catch (Exception ex)
             {
                 Zaltenor.Toys.Tracer.TraceException(ex, "OpenFolder.HandleMailsST_1", true, Zaltenor.Toys.ErrorLevel.Warning);
             }
-            return flag1;
+            return result;
         }
 
         /// <summary>
@@ -446,20 +446,20 @@ namespace Zaltenor.MV.Jobs
             {
                 // Counted before reading and taken back when the file does not match or fails to
                 // read.
-                fileFound1++;
+                filesFound++;
 
                 HeaderAction act = new HeaderAction(incomingFileHandler);
                 if (!HandleFile(path, act))
-                    fileFound1--;
+                    filesFound--;
 
                 // For example, 5 of 20 files gives 25. The guard keeps a fileCnt of 0 from
                 // dividing.
-                int perc = fileCnt > 0 ? fileFound1 * 100 / fileCnt : 0;
+                int perc = fileCnt > 0 ? filesFound * 100 / fileCnt : 0;
                 
-                if (DateTime.Now - lastProgressTimeSearch > new TimeSpan(0, 0, progressSeconds2))
+                if (DateTime.Now - lastProgressTimeSearch > new TimeSpan(0, 0, searchProgressSeconds))
                 {
-                    int n2 = IsSearchEnabled ? filteredCnt : fileCnt;
-                    bgWorker.ReportProgress(perc, string.Format(Localizer.Action_SearchMail_Progress, fileFound1, n2));
+                    int nFiles = IsSearchEnabled ? filteredCnt : fileCnt;
+                    bgWorker.ReportProgress(perc, string.Format(Localizer.Action_SearchMail_Progress, filesFound, nFiles));
                     lastProgressTimeSearch = DateTime.Now;
                 }
             }
@@ -485,7 +485,7 @@ namespace Zaltenor.MV.Jobs
                 headerList.Add(header);
             }
 
-            if (fileFound1 == 1 || fileFound1 % 10 == 0 || stopWatch.ElapsedMilliseconds >= EXCHANGE_TIMEOUT)
+            if (filesFound == 1 || filesFound % 10 == 0 || stopWatch.ElapsedMilliseconds >= EXCHANGE_TIMEOUT)
             {
                 stopWatch.Reset();
 
