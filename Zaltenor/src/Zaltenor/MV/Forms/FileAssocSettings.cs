@@ -12,7 +12,7 @@ namespace Zaltenor.MV.Forms
 {
     internal partial class FileAssocSettings : Zaltenor.Forms.BaseForm
     {
-        static private string _prod_id = Properties.Resources.FileAssoc_ProgId;
+        static private string _prog_id = Properties.Resources.FileAssoc_ProgId;
 
         private AssociationManager fa = new AssociationManager();
 
@@ -35,13 +35,13 @@ namespace Zaltenor.MV.Forms
                     this.checkEdit_dontShowAgain.Visible = false;
                 }
 
-                checkEdit_MSG.Checked = fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtMSG);
-                checkEdit_EML.Checked = fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtEML);
-                checkEdit_MBOX.Checked = fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtMBOX);
-                checkEdit_PST.Checked = fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtPST);
-                checkEdit_OST.Checked = fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtOST);
-                checkEdit_MHT.Checked = fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtMHT);
-                checkEdit_MHTML.Checked = fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtMHTML);
+                checkEdit_MSG.Checked = fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtMSG);
+                checkEdit_EML.Checked = fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtEML);
+                checkEdit_MBOX.Checked = fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtMBOX);
+                checkEdit_PST.Checked = fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtPST);
+                checkEdit_OST.Checked = fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtOST);
+                checkEdit_MHT.Checked = fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtMHT);
+                checkEdit_MHTML.Checked = fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtMHTML);
                 // Must come after the Checked assignments. Each assignment that changes a box
                 // fires checkEdit_MSG_CheckedChanged, which enables Apply, so the dialog would
                 // open with Apply live.
@@ -81,19 +81,19 @@ namespace Zaltenor.MV.Forms
         private void _Associate()
         {
             if (checkEdit_MSG.Checked)
-                fa.SetAssociation(_prod_id, Properties.Resources.FileAssoc_ExtMSG);
+                fa.SetAssociation(_prog_id, Properties.Resources.FileAssoc_ExtMSG);
             if (checkEdit_EML.Checked)
-                fa.SetAssociation(_prod_id, Properties.Resources.FileAssoc_ExtEML);
+                fa.SetAssociation(_prog_id, Properties.Resources.FileAssoc_ExtEML);
             if (checkEdit_MBOX.Checked)
-                fa.SetAssociation(_prod_id, Properties.Resources.FileAssoc_ExtMBOX);
+                fa.SetAssociation(_prog_id, Properties.Resources.FileAssoc_ExtMBOX);
             if (checkEdit_PST.Checked)
-                fa.SetAssociation(_prod_id, Properties.Resources.FileAssoc_ExtPST);
+                fa.SetAssociation(_prog_id, Properties.Resources.FileAssoc_ExtPST);
             if (checkEdit_OST.Checked)
-                fa.SetAssociation(_prod_id, Properties.Resources.FileAssoc_ExtOST);
+                fa.SetAssociation(_prog_id, Properties.Resources.FileAssoc_ExtOST);
             if (checkEdit_MHT.Checked)
-                fa.SetAssociation(_prod_id, Properties.Resources.FileAssoc_ExtMHT);
+                fa.SetAssociation(_prog_id, Properties.Resources.FileAssoc_ExtMHT);
             if (checkEdit_MHTML.Checked)
-                fa.SetAssociation(_prod_id, Properties.Resources.FileAssoc_ExtMHTML);
+                fa.SetAssociation(_prog_id, Properties.Resources.FileAssoc_ExtMHTML);
 
             AppContext.Settings.FileAssocPopup_DontShowAgain = true;
 
@@ -102,24 +102,24 @@ namespace Zaltenor.MV.Forms
         }
 
         /// <summary>
-        /// Locks every box whose type is already associated with _prod_id. Nothing re-enables a
+        /// Locks every box whose type is already associated with _prog_id. Nothing re-enables a
         /// box, so once a type is taken over it can't be unchecked from this dialog.
         /// </summary>
         private void _GUIDisableLogic()
         {
-            if (fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtMSG))
+            if (fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtMSG))
                 checkEdit_MSG.Enabled = false;
-            if (fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtEML))
+            if (fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtEML))
                 checkEdit_EML.Enabled = false;
-            if (fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtMBOX))
+            if (fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtMBOX))
                 checkEdit_MBOX.Enabled = false;
-            if (fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtPST))
+            if (fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtPST))
                 checkEdit_PST.Enabled = false;
-            if (fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtOST))
+            if (fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtOST))
                 checkEdit_OST.Enabled = false;
-            if (fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtMHT))
+            if (fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtMHT))
                 checkEdit_MHT.Enabled = false;
-            if (fa.IsAssociated(_prod_id, Properties.Resources.FileAssoc_ExtMHTML))
+            if (fa.IsAssociated(_prog_id, Properties.Resources.FileAssoc_ExtMHTML))
                 checkEdit_MHTML.Enabled = false;
         }
         #endregion Misc

@@ -89,13 +89,13 @@ namespace Zaltenor.MV.Forms
 
 
         #region Status bar
-        private System.Windows.Forms.Timer _statusiInfoTimer = new System.Windows.Forms.Timer();
+        private System.Windows.Forms.Timer _statusInfoTimer = new System.Windows.Forms.Timer();
 
         /// <summary>
-        /// Temporary text shown over _statusiInfoStat until the timer clears it.
+        /// Temporary text shown over _statusInfoStat until the timer clears it.
         /// </summary>
-        private string _statusiInfoTemp = "";
-        private string _statusiInfoStat = "";
+        private string _statusInfoTemp = "";
+        private string _statusInfoStat = "";
 
         /// <summary>
         /// Status action glyphs are scaled to this size.
@@ -158,18 +158,18 @@ namespace Zaltenor.MV.Forms
         /// </summary>
         public void SetStatusInfoText(string text, bool temporary)
         {
-            this._statusiInfoTimer.Stop();
+            this._statusInfoTimer.Stop();
 
             if (temporary)
             {
-                this._statusiInfoTemp = text;
+                this._statusInfoTemp = text;
             }
             else
             {
                 // Setting permanent text also drops any pending temporary text, so the new text
                 // shows at once.
-                this._statusiInfoTemp = "";
-                this._statusiInfoStat = text;
+                this._statusInfoTemp = "";
+                this._statusInfoStat = text;
             }
 
             this._UpdateStatusInfo();
@@ -214,10 +214,10 @@ namespace Zaltenor.MV.Forms
 
         private void _InitStatusBar()
         {
-            this._statusiInfoTimer.Tick += new EventHandler(this._StatusInfoTimer_Tick);
+            this._statusInfoTimer.Tick += new EventHandler(this._StatusInfoTimer_Tick);
             // Timer.Interval is in milliseconds and must be at least 1, so the setting has to be
             // positive.
-            this._statusiInfoTimer.Interval = AppContext.Settings.WaitBeforeInfoClearTimeout;
+            this._statusInfoTimer.Interval = AppContext.Settings.WaitBeforeInfoClearTimeout;
 
             this.repositoryItemProgressBar.ShowTitle = true;
             this.repositoryItemProgressBar.PercentView = true;
@@ -238,8 +238,8 @@ namespace Zaltenor.MV.Forms
 
         private void _StatusInfoTimer_Tick(object sender, EventArgs e)
         {
-            this._statusiInfoTimer.Stop();
-            this._statusiInfoTemp = "";
+            this._statusInfoTimer.Stop();
+            this._statusInfoTemp = "";
             this._UpdateStatusInfo();
         }
 
@@ -249,14 +249,14 @@ namespace Zaltenor.MV.Forms
 
             // The timer runs only while temporary text is displayed. Its tick clears that text and
             // falls back to the permanent text, or to empty.
-            if (!string.IsNullOrEmpty(this._statusiInfoTemp))
+            if (!string.IsNullOrEmpty(this._statusInfoTemp))
             {
-                text = this._statusiInfoTemp;
-                this._statusiInfoTimer.Start();
+                text = this._statusInfoTemp;
+                this._statusInfoTimer.Start();
             }
-            else if (!string.IsNullOrEmpty(this._statusiInfoStat))
+            else if (!string.IsNullOrEmpty(this._statusInfoStat))
             {
-                text = this._statusiInfoStat;
+                text = this._statusInfoStat;
             }
             else
             {
@@ -1602,26 +1602,26 @@ namespace Zaltenor.MV.Forms
         {
             // An open dialog is used to pick a log file name. CheckFileExists is off so a new file
             // can be named.
-            OpenFileDialog SaveFileDialog_log = new OpenFileDialog();
-            SaveFileDialog_log.Filter = "Text Files|*.txt|All Files|*.*";
+            OpenFileDialog logFileDialog = new OpenFileDialog();
+            logFileDialog.Filter = "Text Files|*.txt|All Files|*.*";
 
-            object[] o = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyProductAttribute), false);
+            object[] productAttributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyProductAttribute), false);
 
             // The default name is the assembly product name plus " Log.txt", or a fixed name when
             // the attribute is absent.
-            SaveFileDialog_log.FileName = (o.Length == 0)
+            logFileDialog.FileName = (productAttributes.Length == 0)
                                               ? "PSTViewerProLog.txt"
-                                              : ((AssemblyProductAttribute)o[0]).Product +
+                                              : ((AssemblyProductAttribute)productAttributes[0]).Product +
                                                 " Log.txt";
 
-            SaveFileDialog_log.Multiselect = false;
-            SaveFileDialog_log.CheckFileExists = false;
+            logFileDialog.Multiselect = false;
+            logFileDialog.CheckFileExists = false;
 
-            if (DialogResult.OK == SaveFileDialog_log.ShowDialog(Context.MainForm))
+            if (DialogResult.OK == logFileDialog.ShowDialog(Context.MainForm))
             {
-                _log_file = SaveFileDialog_log.FileName;
+                _log_file = logFileDialog.FileName;
 
-                Tracer.LogFile = SaveFileDialog_log.FileName;
+                Tracer.LogFile = logFileDialog.FileName;
 
                 Log.LogInformationEvent += new Log.LogDelegate(_Logger_OnInfo);
                 Log.LogWarningEvent += new Log.LogDelegate(_Logger_OnWarning);
@@ -1679,8 +1679,7 @@ namespace Zaltenor.MV.Forms
             {
                 // A new item is built so the mail is rendered again with the changed plain-text
                 // setting.
-                IMailItem message_item = new MessageMailItem(this.ShownMail); ;
-                this.messageViewer1.ShowMessage(message_item);
+                this.messageViewer1.ShowMessage(new MessageMailItem(this.ShownMail));
             }
         }
 
@@ -1785,9 +1784,9 @@ namespace Zaltenor.MV.Forms
 
                 // Result is set only when Run returns true. When it returns false,
                 // RunWorkerCompleted finds no result and does nothing for this job.
-                bool canceled = job.Run(worker);
+                bool finished = job.Run(worker);
 
-                if (canceled)
+                if (finished)
                     e.Result = job;
             }
         }

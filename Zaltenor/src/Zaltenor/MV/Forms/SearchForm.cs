@@ -16,7 +16,7 @@ namespace Zaltenor.MV.Forms
     internal partial class SearchForm : BaseForm
     {
         private Action<string> updateSearchFromMain;
-        static readonly SearchOptions DefaulSearchOptions = SearchOptions.IncludeSubfolders;
+        static readonly SearchOptions DefaultSearchOptions = SearchOptions.IncludeSubfolders;
         private SearchOptions _options;
         private bool _isExtendedSearch = false;
         private bool _isPSTMode;
@@ -346,14 +346,13 @@ namespace Zaltenor.MV.Forms
         internal void _SaveOption()
         {
             // The enum text round-trips through Enum.Parse in _LoadOption.
-            var options = _options.ToString();
-            AppContext.Settings.SearchMailIOptions = options;
+            AppContext.Settings.SearchMailIOptions = _options.ToString();
             AppContext.Settings.SearchFormLocation = Location;
         }
 
         /// <summary>
         /// An empty setting keeps the current _options. An unparsable one falls back to
-        /// DefaulSearchOptions.
+        /// DefaultSearchOptions.
         /// </summary>
         internal void _LoadOption()
         {
@@ -365,7 +364,7 @@ namespace Zaltenor.MV.Forms
             }
             catch
             {
-                _options = DefaulSearchOptions;
+                _options = DefaultSearchOptions;
             }
             Location = AppContext.Settings.SearchFormLocation;
         }
